@@ -1,0 +1,46 @@
+using DG.Tweening;
+using PathologicalGames;
+using UnityEngine;
+
+/// <summary>
+/// 箭头脚本
+/// </summary>
+public class ArrowCtrl : MonoBehaviour
+{
+    private float dic = 0;
+
+    private void OnEnable()
+    {
+        // Only enabled arrows listen, and each one spawns one more arrow per RECYCLE message.
+        MessageCenter.Instance.RegisterListener(GameType.RECYCLE, RecycleObjll);
+    }
+
+    /// <summary>
+    /// 收到回收消息时生成箭头
+    /// </summary>
+    /// <param name="message"></param>
+    private void RecycleObjll(Message message)
+    {
+        PoolManager.Pools["ObjPool"].Spawn("arrow");
+    }
+
+    /// <summary>
+    /// 箭头移动
+    /// </summary>
+    public void ArrowMove(Vector3 pos)
+    {
+        dic = Vector3.Distance(this.transform.position, pos);
+
+        // Duration is distance / 50 seconds, a constant 50 units per second, so 100 units takes 2
+        // seconds. The arrow returns to ObjPool on arrival.
+        transform.DOMove(pos, dic / 50.0f).OnComplete(() =>
+        {
+            PoolManager.Pools["ObjPool"].Despawn(transform);
+        });
+    }
+
+    private void OnDisable()
+    {
+        MessageCenter.Instance.RemoveListener(GameType.RECYCLE, RecycleObjll);
+    }
+}
