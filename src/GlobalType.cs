@@ -7,13 +7,14 @@ using DataBase;
 
 
 //每日、周 任务字段
-public enum DailyTaskDataType
+public enum TaskDailyDataType
 {
     onLineTime,         //在线时长
 
     openRedEnvelope,    //开红包
     synthesis,          //合成
     firstPlace,         //第一名
+    redEnvelope = openRedEnvelope, freeBox = 7, vedioBox, redEnvelopeTriple = 11, //PanelTask 序号
 }
 
 /// <summary>

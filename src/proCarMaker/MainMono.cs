@@ -78,7 +78,6 @@ namespace proCarMaker
             ToolsManager.Instance.SetComponent(this);
             ToolsManager.Instance.Init();
             proCommon.DataManager.Instance.SetComponent(this);
-            proCommon.DataManager.Instance.Init();
             UIManager.Instance.SetComponent(this);
             UIManager.Instance.Init();
             UIManager.Instance.ShowPanel<PanelMain>(panelLevel.Normal);

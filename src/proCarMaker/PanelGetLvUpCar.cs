@@ -1,4 +1,5 @@
 using UnityEngine.UI;
+using proCommon;
 
 namespace proCarMaker
 {
@@ -61,6 +62,7 @@ namespace proCarMaker
         int value = 5;
         private void __BackHome()
         {
+            UIManager.Instance.HidePanel<PanelGetLvUpCar>();
         }
 
         private void __UP()
@@ -75,9 +77,14 @@ namespace proCarMaker
                 }
             };
 
-            // The ad-closed callback does nothing, whether or not the ad was watched to the end.
             welvabex.OnAdClosedCallback onAdClosedCallback = (isReward) =>
             {
+                if (isReward)
+                {
+                    _GameData.currentCanBuyCarLv++;
+                    DataManager.Instance.SaveByJson();
+                    __BackHome();
+                }
             };
             // Uses the same ad slot as the coin reward panel.
             welvabex.LyAds.openAd(Const.Instance.AdList[2], openAdResultCallback, onAdClosedCallback);

@@ -1,4 +1,5 @@
 using UnityEngine.UI;
+using proCommon;
 
 namespace proCarMaker
 {

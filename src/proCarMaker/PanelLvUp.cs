@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
+using proCommon;
 
 namespace proCarMaker
 {

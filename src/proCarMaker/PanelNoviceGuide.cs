@@ -39,6 +39,7 @@ namespace proCarMaker
 
             m_btnBuyCar = m_myTran.Find("first/createBtn").GetComponent<Button>();
             m_img = m_myTran.Find("second/fingerImg");
+            m_btnPress = EventTriggerListener.Get(m_img.gameObject);
 
             // A player who already bought a car skips straight to the third step on reopening.
             if (data.isCompleteFirstGuide)
@@ -57,6 +58,7 @@ namespace proCarMaker
         {
             base._AddEvent();
             m_btnBuyCar.onClick.AddListener(__BuyCar);
+            m_btnPress.onClick = (go) => HideSecondStep();
         }
 
         void __BuyCar()

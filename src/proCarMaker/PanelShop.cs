@@ -72,6 +72,7 @@ namespace proCarMaker
             {
                 // Lists in reverse: index 0 maps to the last shown entry.
                 var realIndex = (m_plantInfo.Count - 2) - 1 - index;
+                item.Find("txtName").GetComponent<Text>().text = m_plantInfo[realIndex].Name;
             }
         }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using welvabex;
+using proCommon;
 
 namespace proCarMaker
 {

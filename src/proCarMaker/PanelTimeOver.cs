@@ -1,6 +1,7 @@
 using welvabex;
 using UnityEngine;
 using UnityEngine.UI;
+using proCommon;
 
 namespace proCarMaker
 {

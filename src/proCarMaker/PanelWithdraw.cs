@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using proCommon;
 
 namespace proCarMaker
 {
@@ -645,62 +646,7 @@ namespace proCarMaker
         /// <param name="lv"></param>
         public void UpdateWithdrawTaskDate(WithdrawTaskDateType type, int lv)
         {
-            if (data.isSecond5Withdraw)
-            {
-                for (int i = 0; i < data.withdrawTaskSchedule.Count; i++)
-                {
-                    if ((int)type == data.withdrawTaskIndex[i])
-                    {
-                        data.withdrawTaskSchedule[i] += 1;
-                    }
-                    switch (data.withdrawTaskIndex[i])
-                    {
-                        case 0:
-                            if (lv >= HB_DataManager.Instance.lvTarget[i])
-                            {
-                                data.withdrawTaskIndex[i] += 1;
-                                data.withdrawTaskSchedule[i] = 0;
-                            }
-                            break;
-                        case 1:
-                            if (data.withdrawTaskSchedule[i] >= HB_DataManager.Instance.loadTarget[i])
-                            {
-                                data.withdrawTaskIndex[i] += 1;
-                                data.withdrawTaskSchedule[i] = 0;
-                            }
-                            break;
-                        case 2:
-                            if (data.vedioCountAfter50 >= HB_DataManager.Instance.vedioTarget[i])
-                            {
-                                data.withdrawTaskIndex[i] += 1;
-                                data.withdrawTaskSchedule[i] = 0;
-                            }
-                            break;
-                        case 3:
-                            if (data.withdrawTaskSchedule[i] >= HB_DataManager.Instance.synthesisTarget[i])
-                            {
-                                data.withdrawTaskIndex[i] += 1;
-                                data.withdrawTaskSchedule[i] = 0;
-                            }
-                            break;
-                        case 4:
-                            if (data.withdrawTaskSchedule[i] >= HB_DataManager.Instance.passLvTarget[i])
-                            {
-                                data.withdrawTaskIndex[i] += 1;
-                                data.withdrawTaskSchedule[i] = 0;
-                            }
-                            break;
-                        case 5:
-                            if (data.withdrawTaskSchedule[i] >= HB_DataManager.Instance.boxTarget[i])
-                            {
-                                data.withdrawTaskIndex[i] = 3;
-                                data.withdrawTaskSchedule[i] = 0;
-                            }
-                            break;
-                    }
-                }
-                HB_DataManager.Instance.SaveByJson();
-            }
+            HB_DataManager.Instance.UpdateWithdrawTaskDate(type, lv);
         }
     }
 

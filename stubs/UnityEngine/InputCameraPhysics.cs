@@ -1,0 +1,226 @@
+// Stand-in for the Unity engine (UnityEngine): Input (fed by EngineHost.Drag), Camera, colliders and Physics.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public partial struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static partial class Input
+    {
+        internal static bool down, up, held, touching;
+        internal static TouchPhase phase;
+        public static Vector3 mousePosition { get; internal set; }
+        public static bool GetMouseButtonDown(int button) => button == 0 && down;
+        public static bool GetMouseButtonUp(int button) => button == 0 && up;
+        public static bool GetMouseButton(int button) => button == 0 && held;
+        public static int touchCount => touching ? 1 : 0;
+        public static Touch GetTouch(int index)
+        {
+            if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
+            return new Touch { fingerId = 0, position = mousePosition, phase = phase };
+        }
+        internal static void Reset() { down = up = held = touching = false; mousePosition = Vector3.zero; }
+    }
+
+    public partial class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (var go in Scene.all)
+                    if (go.tag == "MainCamera" && go.Running && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
+                return null;
+            }
+        }
+
+        float TanHalf => (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+        float Aspect => (float)Screen.width / Screen.height;
+        Vector3 ViewDir(Vector3 p) =>
+            new Vector3((p.x / Screen.width * 2 - 1) * TanHalf * Aspect, (p.y / Screen.height * 2 - 1) * TanHalf, 1);
+
+        public Ray ScreenPointToRay(Vector3 pos)
+        {
+            Vector3 d = transform.rotation * ViewDir(pos);
+            return new Ray(transform.position + d * nearClipPlane, d);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 pos) => transform.position + transform.rotation * (ViewDir(pos) * pos.z);
+        public Vector3 WorldToScreenPoint(Vector3 pos)
+        {
+            Vector3 v = Quaternion.Inverse(transform.rotation) * (pos - transform.position);
+            return new Vector3((v.x / (v.z * TanHalf * Aspect) + 1) / 2 * Screen.width, (v.y / (v.z * TanHalf) + 1) / 2 * Screen.height, v.z);
+        }
+    }
+
+    public partial struct RaycastHit
+    {
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Collider collider { get; internal set; }
+        public Transform transform => collider?.transform;
+    }
+
+    public abstract partial class Collider : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        internal bool Usable => enabled && !destroyed && gameObject.Running;
+        internal abstract float? Hit(Ray ray);
+        internal abstract Vector3 Closest(Vector3 p);
+
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            float? t = Usable ? Hit(ray) : null;
+            if (t == null || t > maxDistance) return false;
+            hitInfo = new RaycastHit { point = ray.GetPoint(t.Value), distance = t.Value, collider = this };
+            return true;
+        }
+    }
+
+    public partial class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+
+        internal override float? Hit(Ray ray)
+        {
+            Vector3 o = transform.InverseTransformPoint(ray.origin) - center, d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
+            float tmin = 0, tmax = float.MaxValue;
+            float[] oo = { o.x, o.y, o.z }, dd = { d.x, d.y, d.z }, hh = { size.x / 2, size.y / 2, size.z / 2 };
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(dd[i]) < 1e-9f) { if (Math.Abs(oo[i]) > hh[i]) return null; continue; }
+                float a = (-hh[i] - oo[i]) / dd[i], b = (hh[i] - oo[i]) / dd[i];
+                tmin = Math.Max(tmin, Math.Min(a, b)); tmax = Math.Min(tmax, Math.Max(a, b));
+                if (tmin > tmax) return null;
+            }
+            return tmin;
+        }
+
+        internal override Vector3 Closest(Vector3 p)
+        {
+            Vector3 l = transform.InverseTransformPoint(p) - center, h = size / 2;
+            return transform.TransformPoint(center + new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z)));
+        }
+
+        // 世界空间中的中心、三个半轴
+        internal Vector3[] Axes()
+        {
+            Vector3 c = transform.TransformPoint(center);
+            return new[] { c, transform.TransformPoint(center + new Vector3(size.x / 2, 0, 0)) - c,
+                transform.TransformPoint(center + new Vector3(0, size.y / 2, 0)) - c, transform.TransformPoint(center + new Vector3(0, 0, size.z / 2)) - c };
+        }
+    }
+
+    public partial class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        internal Vector3 WorldCenter => transform.TransformPoint(center);
+        internal float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
+
+        internal override float? Hit(Ray ray)
+        {
+            Vector3 m = ray.origin - WorldCenter;
+            float b = Vector3.Dot(m, ray.direction), c = m.sqrMagnitude - WorldRadius * WorldRadius;
+            if (c > 0 && b > 0) return null;
+            float disc = b * b - c;
+            if (disc < 0) return null;
+            return Math.Max(0, -b - (float)Math.Sqrt(disc));
+        }
+
+        internal override Vector3 Closest(Vector3 p)
+        {
+            Vector3 d = p - WorldCenter;
+            return d.magnitude <= WorldRadius ? p : WorldCenter + d.normalized * WorldRadius;
+        }
+    }
+
+    public static partial class Physics
+    {
+        public const int DefaultRaycastLayers = ~4;
+        public const int AllLayers = ~0;
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        internal static void Reset() => touching.Clear();
+
+        static IEnumerable<Collider> Colliders(int mask) =>
+            Scene.all.Where(g => g.Running && (mask & (1 << g.layer)) != 0).SelectMany(g => g.comps.OfType<Collider>()).Where(c => c.enabled).ToList();
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        {
+            hitInfo = default;
+            bool any = false;
+            foreach (var c in Colliders(layerMask))
+                if (c.Raycast(ray, out var h, maxDistance) && (!any || h.distance < hitInfo.distance)) { hitInfo = h; any = true; }
+            return any;
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
+            Colliders(layerMask).Where(c => (c.Closest(position) - position).magnitude <= radius).ToArray();
+
+        static bool Overlap(Collider a, Collider b)
+        {
+            if (a is SphereCollider sa) return (b.Closest(sa.WorldCenter) - sa.WorldCenter).magnitude <= sa.WorldRadius;
+            if (b is SphereCollider) return Overlap(b, a);
+            Vector3[] p = ((BoxCollider)a).Axes(), q = ((BoxCollider)b).Axes();
+            var axes = new List<Vector3>();
+            for (int i = 1; i < 4; i++) { axes.Add(p[i]); axes.Add(q[i]); for (int j = 1; j < 4; j++) axes.Add(Vector3.Cross(p[i], q[j])); }
+            Vector3 d = q[0] - p[0];
+            foreach (var ax in axes)
+            {
+                if (ax.sqrMagnitude < 1e-10f) continue;
+                var n = ax.normalized;
+                float ra = 0, rb = 0;
+                for (int i = 1; i < 4; i++) { ra += Math.Abs(Vector3.Dot(p[i], n)); rb += Math.Abs(Vector3.Dot(q[i], n)); }
+                if (Math.Abs(Vector3.Dot(d, n)) > ra + rb) return false;
+            }
+            return true;
+        }
+
+        // 两个碰撞体开始重叠时，向双方发 OnTriggerEnter
+        internal static void Step()
+        {
+            var list = Colliders(AllLayers).ToList();
+            var bounds = list.Select(Bound).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < list.Count; i++)
+                for (int j = i + 1; j < list.Count; j++)
+                    if ((bounds[i].c - bounds[j].c).magnitude <= bounds[i].r + bounds[j].r && list[i].gameObject != list[j].gameObject && Overlap(list[i], list[j]))
+                        now.Add((list[i], list[j]));
+            foreach (var (a, b) in now)
+            {
+                if (touching.Contains((a, b)) || touching.Contains((b, a))) continue;
+                Tell(a, b);
+                Tell(b, a);
+            }
+            touching = now;
+        }
+
+        static (Vector3 c, float r) Bound(Collider c)
+        {
+            if (c is SphereCollider s) return (s.WorldCenter, s.WorldRadius);
+            var a = ((BoxCollider)c).Axes();
+            return (a[0], a[1].magnitude + a[2].magnitude + a[3].magnitude);
+        }
+
+        static void Tell(Collider self, Collider other)
+        {
+            if (!self.gameObject.Running || !other.Usable) return;
+            foreach (var c in self.gameObject.comps.ToArray())
+                if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Scene.Send(mb, "OnTriggerEnter", other);
+        }
+    }
+}
