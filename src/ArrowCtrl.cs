@@ -11,17 +11,16 @@ public class ArrowCtrl : MonoBehaviour
 
     private void OnEnable()
     {
-        // Only enabled arrows listen, and each one spawns one more arrow per RECYCLE message.
         MessageCenter.Instance.RegisterListener(GameType.RECYCLE, RecycleObjll);
     }
 
     /// <summary>
-    /// 收到回收消息时生成箭头
+    /// 收到回收消息时回收箭头
     /// </summary>
     /// <param name="message"></param>
     private void RecycleObjll(Message message)
     {
-        PoolManager.Pools["ObjPool"].Spawn("arrow");
+        PoolManager.Pools["ObjPool"].Despawn(transform);
     }
 
     /// <summary>

@@ -7,8 +7,8 @@ public class FitSafeArea : MonoBehaviour
         this._selfRect = base.GetComponent<RectTransform>();
         // Applied once in Start, so later safe-area changes are not picked up.
         welvabex.Rect safeInsets = welvabex.LyGames.getSafeInsets();
-        this._selfRect.offsetMax -= new Vector2(safeInsets.left, safeInsets.top);
-        this._selfRect.offsetMin += new Vector2(safeInsets.right, safeInsets.bottom);
+        this._selfRect.offsetMax -= new Vector2(safeInsets.right, safeInsets.top);
+        this._selfRect.offsetMin += new Vector2(safeInsets.left, safeInsets.bottom);
     }
 
     private RectTransform _selfRect;

@@ -130,7 +130,7 @@ public class InfinityScrollbar : MonoBehaviour
 		//② 最大滑动距离乘以该比例得到GridLayoutGroup的移动距离
 		//③ GridLayoutGroup则从0开始移动计算出来的距离
 		float ratioY = (handle_Pos_y - y_max) / (y_min - y_max);
-		grid_y = grid_maxHight * ratioY * -1;
+		grid_y = (grid_maxHight + myHeght) * ratioY * -1;
 		Grid_rect.anchoredPosition = new Vector2(0, grid_y);
 	}
 

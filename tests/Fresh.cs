@@ -17,14 +17,27 @@ public static class Fresh
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
         Environment.SetEnvironmentVariable("LY_AD", ad);
         Environment.SetEnvironmentVariable("LY_SAFE_INSETS", null);
+        Drop();
+        Out = new StringWriter();
+        Console.SetOut(Out);
+    }
+
+    // 同一存档重启：引擎与单例清空，再搭开始场景
+    public static void Restart()
+    {
+        Drop();
+        StartScene.Build();
+        EngineHost.Run(0.1f);
+    }
+
+    static void Drop()
+    {
         EngineHost.Reset();
         foreach (var type in typeof(proCarMaker.MainMono).Assembly.GetTypes())
             for (var t = type; t != null && !t.ContainsGenericParameters; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (f.Name.TrimStart('_').Equals("instance", StringComparison.OrdinalIgnoreCase) && !f.IsInitOnly)
                         f.SetValue(null, null);
-        Out = new StringWriter();
-        Console.SetOut(Out);
     }
 
     // 已同意协议的启动：开始场景直接进入游戏，主界面打开

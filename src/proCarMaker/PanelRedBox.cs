@@ -173,8 +173,8 @@ namespace proCarMaker
                     m_panelBox.SetActive(false);
                     // The sound plays at 1 second and the prize view appears at 3 seconds,
                     // matching the chest animation.
-                    ToolsManager.Instance.DelayCall(1f, __PlayerAudio);
-                    ToolsManager.Instance.DelayCall(3f, __PanelCol);
+                    ToolsManager.Instance.DelayOperation(1f, __PlayerAudio);
+                    ToolsManager.Instance.DelayOperation(3f, __PanelCol);
                     // The amount is drawn before it is added, so the tier comes from the balance
                     // before this chest.
                     __money = __CalculateAmount();

@@ -104,16 +104,17 @@ namespace UnityEngine
         public void SetAsFirstSibling() => SetSiblingIndex(0);
     }
 
-    // 锚点固定在中心(pivot 0.5)：anchoredPosition 即 localPosition 的 x、y
+    // pivot 固定在中心(0.5)，矩形大小即 sizeDelta；anchoredPosition 相对父矩形里的锚点（anchorMin、anchorMax 的中点）
     public partial class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        Vector2 Anchor => _parent is RectTransform p ? new Vector2(((anchorMin.x + anchorMax.x) / 2 - 0.5f) * p.sizeDelta.x, ((anchorMin.y + anchorMax.y) / 2 - 0.5f) * p.sizeDelta.y) : Vector2.zero;
         public Vector2 anchoredPosition
         {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
+            get => (Vector2)localPosition - Anchor;
+            set => localPosition = new Vector3(value.x + Anchor.x, value.y + Anchor.y, localPosition.z);
         }
         public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
         public Vector2 offsetMin
