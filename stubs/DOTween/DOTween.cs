@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public enum Ease { Linear, OutQuad, OutCirc }
+    public enum Ease { OutQuad, OutCirc }
 
     public delegate void TweenCallback();
 
@@ -27,7 +27,7 @@ namespace DG.Tweening
             if (paused || (target is not null && target == null)) return false;
             elapsed += unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
             float k = duration > 0 ? Math.Min(1f, elapsed / duration) : 1f;
-            Apply(ease == Ease.Linear ? k : ease == Ease.OutCirc ? (float)Math.Sqrt(1 - (k - 1) * (k - 1)) : 1 - (1 - k) * (1 - k));
+            Apply(ease == Ease.OutCirc ? (float)Math.Sqrt(1 - (k - 1) * (k - 1)) : 1 - (1 - k) * (1 - k));
             if (k < 1) return true;
             onComplete?.Invoke();
             return false;

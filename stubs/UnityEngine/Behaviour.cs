@@ -24,8 +24,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = this };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = this, routine = routine };
             Scene.coroutines.Add(co);
             Scene.Advance(co);
             return co;
@@ -38,19 +37,15 @@ namespace UnityEngine
     public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal bool done;
+        internal IEnumerator routine;
         internal int resumeFrame;
         internal double resumeTime = double.MinValue;
-        internal Coroutine waitCo;
-        internal IAsyncDone waitOp;
     }
     public sealed partial class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    internal interface IAsyncDone { bool Done { get; } }
 
     // 场景：所有对象、消息、激活、延迟销毁、计时调用、协程、实例化复制
     internal static partial class Scene
@@ -108,10 +103,10 @@ namespace UnityEngine
                         if (c is MonoBehaviour mb) yield return mb;
         }
 
-        internal static void Broadcast(string message, bool needStarted)
+        internal static void Broadcast(string message)
         {
             foreach (var mb in Behaviours())
-                if (!mb.destroyed && mb.onEnabled && (!needStarted || mb.started) && mb.gameObject.Running && Method(mb.GetType(), message, 0) != null)
+                if (!mb.destroyed && mb.onEnabled && mb.started && mb.gameObject.Running && Method(mb.GetType(), message, 0) != null)
                     Send(mb, message);
         }
 
@@ -139,37 +134,21 @@ namespace UnityEngine
         {
             foreach (var co in coroutines.ToArray())
             {
-                if (co.done || co.owner.destroyed || !co.owner.gameObject.Running) { coroutines.Remove(co); continue; }
+                if (co.owner.destroyed || !co.owner.gameObject.Running) { coroutines.Remove(co); continue; }
                 if (Time.frameCount < co.resumeFrame || Time.timeD + 1e-6 < co.resumeTime) continue;
-                if (co.waitCo != null && !co.waitCo.done) continue;
-                if (co.waitOp != null && !co.waitOp.Done) continue;
                 Advance(co);
             }
         }
 
         internal static void Advance(Coroutine co)
         {
-            co.waitCo = null; co.waitOp = null; co.resumeTime = double.MinValue;
-            while (true)
-            {
-                var top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); more = false; co.stack.Clear(); }
-                if (!more)
-                {
-                    if (co.stack.Count > 0) co.stack.Pop();
-                    if (co.stack.Count == 0) { co.done = true; coroutines.Remove(co); return; }
-                    continue;
-                }
-                object y = top.Current;
-                co.resumeFrame = Time.frameCount + 1;
-                if (y is IEnumerator e2) { co.stack.Push(e2); continue; }
-                if (y is WaitForSeconds w) co.resumeTime = Time.timeD + w.seconds;
-                else if (y is Coroutine c) co.waitCo = c;
-                else if (y is IAsyncDone d) co.waitOp = d;
-                return;
-            }
+            co.resumeTime = double.MinValue;
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); more = false; }
+            if (!more) { coroutines.Remove(co); return; }
+            co.resumeFrame = Time.frameCount + 1;
+            if (co.routine.Current is WaitForSeconds w) co.resumeTime = Time.timeD + w.seconds;
         }
 
         internal static void ProcessDestroys()
@@ -180,9 +159,7 @@ namespace UnityEngine
                 pendingDestroy.RemoveAt(0);
                 if (o.destroyed) continue;
                 if (o is GameObject go) DestroyObject(go);
-                else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted.");
-                else if (o is Component c) DestroyComponent(c);
-                else o.destroyed = true;
+                else DestroyComponent((Component)o);
             }
         }
 
@@ -214,16 +191,9 @@ namespace UnityEngine
         }
 
         // 实例化：深复制层级与组件字段，层级内部的引用指向复制品
-        internal static Object Clone(Object original, Transform parent, bool pose, Vector3 pos, Quaternion rot)
+        internal static GameObject Clone(GameObject src, Transform parent)
         {
-            if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (!(original is GameObject) && !(original is Component))
-            {
-                var a = original.ShallowCopy();
-                a.name = original.name + "(Clone)";
-                return a;
-            }
-            var src = original as GameObject ?? ((Component)original).gameObject;
+            if (Object.IsNull(src)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var root = CopyTree(src, map);
             root.asset = true;
@@ -232,10 +202,9 @@ namespace UnityEngine
             root.transform._parent = null;
             root.name = src.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, false);
-            if (pose) { root.transform.position = pos; root.transform.rotation = rot; }
             root.asset = false;
             if (root.Running) Refresh(root);
-            return (Object)map[original];
+            return root;
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
@@ -262,7 +231,7 @@ namespace UnityEngine
             if (v == null || v is string || v is Delegate || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
             if (map.TryGetValue(v, out var m)) return m;
             if (v is Object) return v;
-            if (v is Events.UnityEventBase ev) return map[v] = ev.CloneEvent();
+            if (v is Events.UnityEvent ev) return map[v] = ev.CloneEvent();
             if (v is Array arr)
             {
                 var na = (Array)arr.Clone();

@@ -12,9 +12,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledTimeD;
+        internal const float fixedDeltaTime = 0.02f;
         public static int frameCount { get; internal set; }
     }
 
@@ -48,7 +46,6 @@ namespace UnityEngine
     public static partial class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
     }
@@ -76,8 +73,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static void SetString(string key, string value) { Prefs[key] = value; Save(); }
         public static void SetInt(string key, int value) { Prefs[key] = value; Save(); }
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs));
     }
 
@@ -85,7 +80,7 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+        public static int Range(int min, int max) => rng.Next(min, max);
     }
 
     public partial struct LayerMask
@@ -93,19 +88,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int NameToLayer(string layerName)
-        {
-            switch (layerName)
-            {
-                case "Default": return 0;
-                case "TransparentFX": return 1;
-                case "Ignore Raycast": return 2;
-                case "Water": return 4;
-                case "UI": return 5;
-                case "Car": return 8;
-                case "People": return 9;
-                default: return -1;
-            }
-        }
+        public static int NameToLayer(string layerName) => layerName == "People" ? 9 : -1;
     }
 }

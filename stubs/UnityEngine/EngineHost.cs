@@ -41,15 +41,14 @@ namespace UnityEngine
             {
                 fixedAccum -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Scene.Broadcast("FixedUpdate", true);
+                Scene.Broadcast("FixedUpdate");
                 Physics.Step();
                 Time.deltaTime = (float)scaled;
             }
             if (fixedAccum > Time.fixedDeltaTime) fixedAccum = 0;
-            Scene.Broadcast("Update", true);
+            Scene.Broadcast("Update");
             Scene.RunCoroutines();
             Scene.RunInvokes();
-            Scene.Broadcast("LateUpdate", true);
             foreach (var go in Scene.all.ToArray())
                 foreach (var c in go.comps.ToArray())
                     if (c is Text t && t.dirty && t.isActiveAndEnabled && go.Live) t.Rebuild();
@@ -92,13 +91,13 @@ namespace UnityEngine
         // 按下、移动、松开各一帧
         public static void Drag(Vector2 from, Vector2 to)
         {
-            Input.mousePosition = from; Input.down = Input.held = Input.touching = true; Input.phase = TouchPhase.Began;
+            Input.mousePosition = from; Input.down = Input.held = true;
             Step();
-            Input.down = false; Input.mousePosition = to; Input.phase = TouchPhase.Moved;
+            Input.down = false; Input.mousePosition = to;
             Step();
-            Input.up = true; Input.held = false; Input.phase = TouchPhase.Ended;
+            Input.up = true; Input.held = false;
             Step();
-            Input.up = Input.touching = false;
+            Input.up = false;
         }
 
         public static string Dump(Transform root)

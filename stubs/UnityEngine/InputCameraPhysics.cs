@@ -5,37 +5,26 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public partial struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
+        public int fingerId { get; }
     }
 
     public static partial class Input
     {
-        internal static bool down, up, held, touching;
-        internal static TouchPhase phase;
+        internal static bool down, up, held;
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static int touchCount => touching ? 1 : 0;
-        public static Touch GetTouch(int index)
-        {
-            if (index >= touchCount) throw new ArgumentException("Index out of bounds.");
-            return new Touch { fingerId = 0, position = mousePosition, phase = phase };
-        }
-        internal static void Reset() { down = up = held = touching = false; mousePosition = Vector3.zero; }
+        public static Touch GetTouch(int index) => new Touch();
+        internal static void Reset() { down = up = held = false; mousePosition = Vector3.zero; }
     }
 
     public partial class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public Color backgroundColor { get; set; }
 
         public static Camera main
         {
@@ -55,7 +44,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 pos)
         {
             Vector3 d = transform.rotation * ViewDir(pos);
-            return new Ray(transform.position + d * nearClipPlane, d);
+            return new Ray(transform.position + d * 0.3f, d);
         }
         public Vector3 ScreenToWorldPoint(Vector3 pos) => transform.position + transform.rotation * (ViewDir(pos) * pos.z);
         public Vector3 WorldToScreenPoint(Vector3 pos)
@@ -70,7 +59,6 @@ namespace UnityEngine
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Collider collider { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
     public abstract partial class Collider : Behaviour
@@ -92,12 +80,11 @@ namespace UnityEngine
 
     public partial class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
         internal override float? Hit(Ray ray)
         {
-            Vector3 o = transform.InverseTransformPoint(ray.origin) - center, d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
+            Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
             float tmin = 0, tmax = float.MaxValue;
             float[] oo = { o.x, o.y, o.z }, dd = { d.x, d.y, d.z }, hh = { size.x / 2, size.y / 2, size.z / 2 };
             for (int i = 0; i < 3; i++)
@@ -112,24 +99,23 @@ namespace UnityEngine
 
         internal override Vector3 Closest(Vector3 p)
         {
-            Vector3 l = transform.InverseTransformPoint(p) - center, h = size / 2;
-            return transform.TransformPoint(center + new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z)));
+            Vector3 l = transform.InverseTransformPoint(p), h = size / 2;
+            return transform.TransformPoint(new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z)));
         }
 
         // 世界空间中的中心、三个半轴
         internal Vector3[] Axes()
         {
-            Vector3 c = transform.TransformPoint(center);
-            return new[] { c, transform.TransformPoint(center + new Vector3(size.x / 2, 0, 0)) - c,
-                transform.TransformPoint(center + new Vector3(0, size.y / 2, 0)) - c, transform.TransformPoint(center + new Vector3(0, 0, size.z / 2)) - c };
+            Vector3 c = transform.position;
+            return new[] { c, transform.TransformPoint(new Vector3(size.x / 2, 0, 0)) - c,
+                transform.TransformPoint(new Vector3(0, size.y / 2, 0)) - c, transform.TransformPoint(new Vector3(0, 0, size.z / 2)) - c };
         }
     }
 
     public partial class SphereCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
-        internal Vector3 WorldCenter => transform.TransformPoint(center);
+        internal Vector3 WorldCenter => transform.position;
         internal float WorldRadius { get { var s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
 
         internal override float? Hit(Ray ray)
@@ -151,15 +137,13 @@ namespace UnityEngine
 
     public static partial class Physics
     {
-        public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = ~0;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         internal static void Reset() => touching.Clear();
 
         static IEnumerable<Collider> Colliders(int mask) =>
             Scene.all.Where(g => g.Running && (mask & (1 << g.layer)) != 0).SelectMany(g => g.comps.OfType<Collider>()).Where(c => c.enabled).ToList();
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
             bool any = false;
@@ -168,7 +152,7 @@ namespace UnityEngine
             return any;
         }
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
             Colliders(layerMask).Where(c => (c.Closest(position) - position).magnitude <= radius).ToArray();
 
         static bool Overlap(Collider a, Collider b)
@@ -193,7 +177,7 @@ namespace UnityEngine
         // 两个碰撞体开始重叠时，向双方发 OnTriggerEnter
         internal static void Step()
         {
-            var list = Colliders(AllLayers).ToList();
+            var list = Colliders(~0).ToList();
             var bounds = list.Select(Bound).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < list.Count; i++)

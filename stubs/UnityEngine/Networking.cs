@@ -4,11 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public partial class AsyncOperation : YieldInstruction, IAsyncDone
-    {
-        public bool isDone => true;
-        bool IAsyncDone.Done => isDone;
-    }
+    public partial class AsyncOperation : YieldInstruction { }
 
     internal static partial class LocalFetch
     {
@@ -25,12 +21,11 @@ namespace UnityEngine
         }
     }
 
-    public partial class WWW : IDisposable, IAsyncDone
+    public partial class WWW : IDisposable
     {
         public WWW(string url) { bytes = LocalFetch.Get(url, out var e); error = e; }
         public string error { get; }
         public bool isDone => true;
-        bool IAsyncDone.Done => isDone;
         public byte[] bytes { get; }
         public Texture2D texture
         {

@@ -32,10 +32,8 @@ namespace UnityEngine
             if (!IsNull(obj) && !Scene.pendingDestroy.Contains(obj)) Scene.pendingDestroy.Add(obj);
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Scene.Clone(original, null, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Scene.Clone(original, parent, false, default, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Scene.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Scene.Clone(original, parent, true, position, rotation);
+        public static GameObject Instantiate(GameObject original) => Scene.Clone(original, null);
+        public static GameObject Instantiate(GameObject original, Transform parent) => Scene.Clone(original, parent);
     }
 
     public sealed partial class GameObject : Object
@@ -47,7 +45,6 @@ namespace UnityEngine
         public Transform transform => (Transform)comps[0];
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -74,7 +71,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t && !c.destroyed) return t; return default; }
         public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -100,17 +96,7 @@ namespace UnityEngine
             return c;
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (var go in Scene.all.ToArray())
-            {
-                if (!go.Running) continue;
-                string path = go.name;
-                for (var t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-                if (name.Contains('/') ? path == name.TrimStart('/') || path.EndsWith("/" + name) : go.name == name) return go;
-            }
-            return null;
-        }
+        public static GameObject Find(string name) => Scene.all.FirstOrDefault(go => go.Running && go.name == name);
     }
 
     public partial class Component : Object
@@ -121,8 +107,6 @@ namespace UnityEngine
         public override string name { get => _go.name; set => _go.name = value; }
         public string tag { get => _go.tag; set => _go.tag = value; }
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public Component GetComponent(Type type) => _go.GetComponent(type);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => _go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _go.GetComponentsInChildren<T>(includeInactive);
         internal virtual void OnCloned() { }
     }
@@ -140,9 +124,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public partial class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public partial class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public partial class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public partial class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public partial class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public partial class RequireComponent : Attribute

@@ -23,9 +23,7 @@ namespace UnityEngine
             foreach (var f in Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal))
             {
                 if (Path.GetFileNameWithoutExtension(f) != name) continue;
-                var a = Asset(f, typeof(T));
-                if (a is T t) return t;
-                if (a is GameObject g && typeof(Component).IsAssignableFrom(typeof(T)) && g.GetComponent<T>() is T c) return c;
+                if (Asset(f, typeof(T)) is T t) return t;
             }
             return null;
         }
@@ -49,13 +47,9 @@ namespace UnityEngine
             switch (ext)
             {
                 case ".prefab": o = PrefabLoader.Load(file); break;
-                case ".png": case ".jpg":
-                    var tex = new Texture2D(0, 0) { name = name };
-                    tex.LoadImage(File.ReadAllBytes(file));
-                    o = sprite ? new Sprite { name = name, texture = tex } : (Object)tex;
-                    break;
-                case ".json": case ".txt": case ".bytes": o = new TextAsset(File.ReadAllBytes(file)) { name = name }; break;
-                case ".mp3": case ".wav": case ".ogg": o = new AudioClip { name = name }; break;
+                case ".png": o = sprite ? new Sprite { name = name } : new Texture2D(0, 0) { name = name }; break;
+                case ".json": o = new TextAsset(File.ReadAllBytes(file)) { name = name }; break;
+                case ".mp3": o = new AudioClip { name = name }; break;
                 case ".mat": o = new Material { name = name }; break;
                 default: return null;
             }
@@ -77,7 +71,6 @@ namespace UnityEngine
             {
                 lineNo++;
                 string line = raw.TrimEnd();
-                if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
                 int depth = (line.Length - line.TrimStart(' ').Length) / 2;
                 try
                 {
@@ -97,7 +90,7 @@ namespace UnityEngine
                         int eq = tok.IndexOf('=');
                         if (tok == "inactive") go._active = false;
                         else if (eq > 0) pairs.Add((tok.Substring(0, eq), Unquote(tok.Substring(eq + 1))));
-                        else if (tok != "Transform" && tok != "RectTransform") go.AddComponent(FindType(tok));
+                        else go.AddComponent(FindType(tok));
                     }
                     foreach (var (k, v) in pairs) Apply(go, k, v);
                 }
@@ -174,12 +167,9 @@ namespace UnityEngine
             if (type == typeof(string)) return v;
             if (type == typeof(int)) return int.Parse(v, inv);
             if (type == typeof(float)) return float.Parse(v, inv);
-            if (type == typeof(double)) return double.Parse(v, inv);
             if (type == typeof(bool)) return bool.Parse(v);
-            if (type.IsEnum) return Enum.Parse(type, v, true);
             if (type == typeof(Vector2)) { var a = F(); return new Vector2(a[0], a[1]); }
-            if (type == typeof(Vector3)) { var a = F(); return new Vector3(a[0], a[1], a.Length > 2 ? a[2] : 0); }
-            if (type == typeof(Color)) { var a = F(); return new Color(a[0], a[1], a[2], a.Length > 3 ? a[3] : 1); }
+            if (type == typeof(Vector3)) { var a = F(); return new Vector3(a[0], a[1], a[2]); }
             throw new FormatException("cannot parse " + type.Name);
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events): UI components and events.
-using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -7,34 +6,18 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract partial class UnityEventBase
+    public partial class UnityEvent
     {
-        internal List<Delegate> calls = new List<Delegate>();
-        public void RemoveAllListeners() => calls.Clear();
-        internal UnityEventBase CloneEvent()
+        List<UnityAction> calls = new List<UnityAction>();
+        internal UnityEvent CloneEvent()
         {
-            var e = (UnityEventBase)MemberwiseClone();
-            e.calls = new List<Delegate>(calls);
+            var e = (UnityEvent)MemberwiseClone();
+            e.calls = new List<UnityAction>(calls);
             return e;
         }
-    }
-
-    [Serializable]
-    public partial class UnityEvent : UnityEventBase
-    {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
-    }
-
-    [Serializable]
-    public partial class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
     }
 }
 
@@ -48,8 +31,6 @@ namespace UnityEngine.EventSystems
     public partial class EventSystem : UIBehaviour
     {
         static EventSystem _current;
-        // 指针是否在界面上：测试可以设置，默认 false
-        public bool pointerOverUI;
 
         public static EventSystem current
         {
@@ -58,11 +39,9 @@ namespace UnityEngine.EventSystems
                 if (_current == null) _current = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
                 return _current;
             }
-            set => _current = value;
         }
         protected virtual void OnEnable() { if (_current == null) _current = this; }
-        public bool IsPointerOverGameObject() => pointerOverUI;
-        public bool IsPointerOverGameObject(int pointerId) => pointerOverUI;
+        public bool IsPointerOverGameObject(int pointerId) => false;
     }
 }
 
@@ -76,7 +55,6 @@ namespace UnityEngine.UI
     public partial class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public partial struct UIVertex
@@ -114,10 +92,8 @@ namespace UnityEngine.UI
     public partial class Text : Graphic
     {
         string _text = "";
-        int _fontSize = 14;
         internal bool dirty = true;
         public string text { get => _text; set { if (_text != value) { _text = value ?? ""; dirty = true; } } }
-        public int fontSize { get => _fontSize; set { _fontSize = value; dirty = true; } }
         // 最近一次生成的网格（每个字一个四边形），已经过本物体上的网格效果
         public List<UIVertex> meshVertices { get; private set; } = new List<UIVertex>();
 
@@ -128,7 +104,7 @@ namespace UnityEngine.UI
         {
             dirty = false;
             var vh = new VertexHelper();
-            float w = fontSize * 0.5f, h = fontSize;
+            float w = 7, h = 14;
             for (int i = 0; i < _text.Length; i++)
                 vh.AddQuad(new Vector3(i * w, h), new Vector3(i * w + w, h), new Vector3(i * w + w, 0), new Vector3(i * w, 0));
             foreach (var c in gameObject.comps)
@@ -141,9 +117,7 @@ namespace UnityEngine.UI
     public partial class Image : Graphic
     {
         float _fill = 1f;
-        Sprite _override;
-        public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get => _override ?? sprite; set => _override = value; }
+        public Sprite overrideSprite { get; set; }
         public float fillAmount { get => _fill; set => _fill = Mathf.Clamp01(value); }
     }
 
@@ -159,16 +133,12 @@ namespace UnityEngine.UI
 
     public partial class Button : Selectable
     {
-        [Serializable] public partial class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public partial class Toggle : Selectable
     {
-        [Serializable] public partial class ToggleEvent : UnityEvent<bool> { }
-        bool _isOn;
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public bool isOn { get => _isOn; set { if (_isOn == value) return; _isOn = value; onValueChanged.Invoke(value); } }
+        public bool isOn { get; set; }
     }
 
     public partial class InputField : Selectable
@@ -178,12 +148,12 @@ namespace UnityEngine.UI
 
     public partial class LayoutGroup : UIBehaviour
     {
-        public RectOffset padding { get; set; } = new RectOffset();
+        public RectOffset padding { get; } = new RectOffset();
     }
 
     public partial class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
+        public Vector2 spacing { get; }
     }
 }
