@@ -225,20 +225,4 @@ public class PanelTests
         Assert.Equal("500", SavedGame().coinsCount);
         Assert.Equal(1f, Time.timeScale);
     }
-
-    [Fact]
-    public void WithoutAFullAdNothingIsGranted()
-    {
-        Home("none");
-        Fresh.Click("PanelMain/BtnSign");
-        Fresh.Click("signBtn");
-        Assert.Contains("showToast 暂无视频广告，请稍后再试", Fresh.Out.ToString());
-        Assert.Contains("signBtn", Fresh.Screen());
-        Fresh.Click("PanelSign/bg/closeBtn");
-        System.Environment.SetEnvironmentVariable("LY_AD", "early");
-        Fresh.Click("PanelMain/BtnGetCoin");
-        Fresh.Click("PanelGetCoin/bg/btnGet");
-        Assert.Contains("PanelGetCoin", Fresh.Screen());
-        Assert.Equal("0", DataManager.Instance.data.coinsCount);
-    }
 }

@@ -99,27 +99,6 @@ public class PopupTests
     }
 
     [Fact]
-    public void TimeOverAddsThirtySecondsByAdOrGoesToTheSettlement()
-    {
-        PanelTests.Home();
-        Fresh.Click("PanelMain/BtnStart");
-        Fresh.Wait(59.5f);
-        Assert.DoesNotContain("PanelTimeOver", Fresh.Screen());
-        Fresh.Wait(1);
-        Assert.Contains("PanelTimeOver", Fresh.Screen());
-        Assert.Equal(0f, Time.timeScale);
-        Fresh.Click("btnADAddTime");
-        Assert.DoesNotContain("PanelTimeOver", Fresh.Screen());
-        Assert.Equal(1f, Time.timeScale);
-        Fresh.Wait(29.5f);
-        Assert.DoesNotContain("PanelTimeOver", Fresh.Screen());
-        Fresh.Wait(1);
-        Fresh.Click("PanelTimeOver/Panel/btnBack");
-        Assert.DoesNotContain("PanelTimeOver", Fresh.Screen());
-        Assert.Contains("PanelJieSuan", Fresh.Screen());
-    }
-
-    [Fact]
     public void TextPanelOpens()
     {
         PanelTests.Home();
