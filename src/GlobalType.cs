@@ -14,7 +14,10 @@ public enum TaskDailyDataType
     openRedEnvelope,    //开红包
     synthesis,          //合成
     firstPlace,         //第一名
-    redEnvelope = openRedEnvelope, freeBox = 7, vedioBox, redEnvelopeTriple = 11, //PanelTask 序号
+    redEnvelope = openRedEnvelope, //开红包(PanelTask 序号)
+    freeBox = 7,        //免费宝箱
+    vedioBox,           //视频宝箱
+    redEnvelopeTriple = 11, //红包三倍领取
 }
 
 /// <summary>

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 列表：前 amount 个子物体显示并交给回调填充，其余隐藏；回调或数量变化时重新填充
+/// 列表：子物体不足 amount 个时由第一个复制补齐，前 amount 个显示并交给回调填充，其余隐藏；回调或数量变化时重新填充
 /// </summary>
 public class InfinityGridLayoutGroupRank : MonoBehaviour
 {
@@ -18,6 +18,10 @@ public class InfinityGridLayoutGroupRank : MonoBehaviour
     public void SetAmount(int count)
     {
         amount = count;
+        for (int i = transform.childCount; i < amount; i++)
+        {
+            Instantiate(transform.GetChild(0).gameObject, transform);
+        }
         __UpdateChildren();
     }
 

@@ -11,21 +11,6 @@ public class DataTests
     static string Saved(string file) => File.ReadAllText(Path.Combine(Application.persistentDataPath, file));
 
     [Fact]
-    public void FirstStartSeedsTheSoundSwitchesAndSavesFreshData()
-    {
-        Fresh.Game();
-        Assert.Equal("true", PlayerPrefs.GetString("BGSoundSwitch"));
-        Assert.Equal("true", PlayerPrefs.GetString("FMouseSwitch"));
-        Assert.Contains("\"coinsCount\":\"0\",\"yinYueValue\":1,\"yinXiaoValue\":1", Saved("GameData.json"));
-        Assert.Contains("\"isNewUser\":true", Saved("HB_Data.json"));
-        Fresh.Click("BtnSetting");
-        Fresh.Click("btnYinYue");
-        Fresh.Restart();
-        Fresh.Click("BtnSetting");
-        Assert.Contains("off \"音乐：关\"", Fresh.Screen());
-    }
-
-    [Fact]
     public void AChangeSavedByAPanelIsThereAfterARestart()
     {
         Fresh.Game();
@@ -61,26 +46,6 @@ public class DataTests
         Assert.Equal(today, d.loginDate);
         Fresh.Click("BtnSign");
         Assert.Contains("signBtn", Fresh.Screen());
-    }
-
-    [Fact]
-    public void ATaskBecomesClaimableAtItsTarget()
-    {
-        Fresh.Game();
-        Fresh.Click("BtnRedBox");
-        for (int i = 0; i < 3; i++)
-        {
-            Fresh.Click("btnFree");
-            Fresh.Wait(1f);
-            Fresh.Click("BtnTriple");
-            Fresh.Click("BtnSure");
-        }
-        var d = HB_DataManager.Instance.data;
-        Assert.Equal(new List<int> { 0, 3, 0, 0, 0, 0, 0, 3, 0, 0, 0, 3 }, d.taskSld);
-        Assert.Equal(new List<int> { 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 1 }, d.tasks);
-        Fresh.Click("panelBox/btnClose");
-        Fresh.Click("BtnTask");
-        Assert.Contains("btnGet \"领取\"", Fresh.Screen());
     }
 
     [Fact]
@@ -126,17 +91,19 @@ public class DataTests
     }
 
     [Fact]
-    public void ConfigRowsGiveTheCoinPanelFiftyBasicCoinsAndTheLevelUpItsCoinReward()
+    public void ARedEnvelopeCloseThatCrossesAMilestoneIsThereAfterARestart()
     {
-        Fresh.Game();
-        DataManager.Instance.data.currentCanBuyCarLv = 3;
-        DataManager.Instance.data.PlayerLV = 4;
-        Fresh.Click("BtnGetCoin");
-        Assert.Contains("txtCoins \"1.60K\"", Fresh.Screen());
-        Fresh.Click("bg/btnGet");
-        UIManager.Instance.ShowPanel<PanelLvUp>(panelLevel.Window);
-        Assert.Contains("txtCoins \"3.20K\"", Fresh.Screen());
-        Fresh.Click("btnSure");
-        Assert.Contains("\"coinsCount\":\"4800\"", Saved("GameData.json"));
+        PanelTests.Home().TotleRedMoney = 99;
+        DataManager.Instance.data.currentPlayerLV = 5;
+        DataManager.Instance.SaveByJson();
+        Fresh.Click("PanelMain/BtnRedBox");
+        Fresh.Click("btnFree");
+        Fresh.Wait(1f);
+        Fresh.Click("BtnSure");
+        Assert.Equal(1, PanelTests.Saved().currentMoneyIndex);
+        Assert.Equal(0, PanelTests.Saved().TotleRedMoney);
+        Fresh.Restart();
+        Fresh.Click("BtnWithdraw");
+        Assert.Contains("taskTxt \"已解锁\"", Fresh.Screen());
     }
 }

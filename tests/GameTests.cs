@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using proCarMaker;
 using UnityEngine;
 using Xunit;
@@ -148,5 +149,20 @@ public class GameTests
         Assert.DoesNotContain("PanelTimeOver", Fresh.Screen());
         Fresh.Click("btn2");
         TimeOver();
+    }
+
+    [Fact]
+    public void TimeOverShownAgainWhileOpenAddsItsListenersOnce()
+    {
+        Start();
+        Fresh.Wait(60);
+        Fresh.Click("btn2");
+        Fresh.Wait(2);
+        Fresh.Click("btnADAddTime");
+        Assert.Single(Regex.Matches(Fresh.Out.ToString(), "openAd video"));
+        Assert.Equal(30, Round.AllTime);
+        TimeOver(true, 30);
+        Fresh.Click("btnNext");
+        Assert.Equal("Lv_2(Clone)", Map.name);
     }
 }

@@ -44,7 +44,7 @@ public class PanelTests
     {
         Home();
         Fresh.Click("PanelMain/BtnShop");
-        Assert.Equal(new[] { "香蒲", "杨桃", "椰子", "蘑菇" }, All("txtName \"(.*)\""));
+        Assert.Equal(Enumerable.Range(1, 18).Reverse().Select(i => "植物" + i), All("txtName \"(.*)\""));
         Fresh.Wait(1);
         Assert.Equal(0f, Time.timeScale);
         Fresh.Click("PanelShop/window/btnClose");
@@ -98,6 +98,16 @@ public class PanelTests
         Assert.False(Fresh.Click("signBtn"));
         Fresh.Click("PanelSign/bg/closeBtn");
         Assert.DoesNotContain("PanelSign", Fresh.Screen());
+    }
+
+    [Fact]
+    public void ATaskMadeClaimableBySigningInShowsTheMainHintAtOnce()
+    {
+        Home();
+        Assert.DoesNotContain("TaskHint", Fresh.Screen());
+        Fresh.Click("PanelMain/BtnSign");
+        Fresh.Click("signBtn");
+        Assert.Contains("TaskHint", Fresh.Screen());
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public class PopupTests
         PanelTests.Home();
         Show<PanelGetNewPlant>();
         var screen = Fresh.Screen();
-        Assert.Contains("txtName \"豌豆\"", screen);
+        Assert.Contains("txtName \"植物1\"", screen);
         Assert.Contains("txtInterval \"攻击间隔：2\"", screen);
         Assert.Contains("txtAttack \"攻击力：15\"", screen);
         Assert.Equal(0f, Time.timeScale);

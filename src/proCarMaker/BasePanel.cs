@@ -57,16 +57,18 @@ namespace proCarMaker
 
         protected virtual void __CreateMyself(string str, panelLevel level)
         {
-            // The object is reused if it already exists, but init runs again each time, so hooks
-            // may register listeners twice.
-            if (m_myGo == null)
+            bool created = m_myGo == null;
+            if (created)
             {
                 m_myGo = UIManager.Instance.CreatePanel(str, level);
                 m_myTran = m_myGo.transform;
             }
             _OnInit();
             _OnShow();
-            _AddEvent();
+            if (created)
+            {
+                _AddEvent();
+            }
         }
 
         protected virtual void _OnInit()

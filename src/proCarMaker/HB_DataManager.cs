@@ -97,10 +97,10 @@ namespace proCarMaker
             File.WriteAllText(m_path, JsonMapper.ToJson(data));
         }
 
-        //抽取红包进度(百分比),提现节点越靠后越少
+        //抽取红包进度(百分比)
         float __Draw(float max)
         {
-            return UnityEngine.Random.Range(max * 0.5f, max) / (data.currentMoneyIndex + 1);
+            return UnityEngine.Random.Range(max * 0.5f, max);
         }
 
         //新的一天:重置每日任务、今日宝箱与加格子次数,累计登录一天
@@ -138,7 +138,11 @@ namespace proCarMaker
         {
             if (data.tasks[i] != 0) return;
             data.taskSld[i]++;
-            if (data.taskSld[i] >= taskTargets[i]) data.tasks[i] = 1;
+            if (data.taskSld[i] >= taskTargets[i])
+            {
+                data.tasks[i] = 1;
+                UIManager.Instance.CheckTaskSchedule();
+            }
             __SaveByJson();
         }
 

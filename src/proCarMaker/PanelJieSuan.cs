@@ -1,4 +1,3 @@
-using UnityEngine;
 using UnityEngine.UI;
 
 namespace proCarMaker
@@ -51,12 +50,6 @@ namespace proCarMaker
         {
             ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             UIManager.Instance.HidePanel<PanelJieSuan>();
-        }
-        protected override void _OnDestroy()
-        {
-            base._OnDestroy();
-            // 恢复时间流速（时间用完界面暂停了时间）
-            Time.timeScale = 1;
         }
     }
 }

@@ -281,6 +281,7 @@ namespace proCarMaker
             {
                 data.TotleRedMoney = 100;
             }
+            HB_DataManager.Instance.SaveByJson();
         }
         protected override void _RemoveAtAll()
         {

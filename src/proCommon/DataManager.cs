@@ -31,17 +31,17 @@ namespace proCommon
 
         public void InvokeMoneyChange(string money)
         {
-            OnMoneyChange?.Invoke(money);
+            if (OnMoneyChange != null) OnMoneyChange(money);
         }
 
         public void InvokeParameter1Change(int value)
         {
-            OnParameter1Change?.Invoke(value);
+            if (OnParameter1Change != null) OnParameter1Change(value);
         }
 
         public void InvokeParameter2Change(int value)
         {
-            OnParameter2Change?.Invoke(value);
+            if (OnParameter2Change != null) OnParameter2Change(value);
         }
 
         protected override void Init()

@@ -221,7 +221,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.FieldType.IsValueType)
-                        f.SetValue(obj, CopyValue(f.GetValue(obj), map, (f.IsPublic || f.IsDefined(typeof(SerializeField)) || (f.DeclaringType.Namespace ?? "").StartsWith("UnityEngine")) && !f.IsDefined(typeof(NonSerializedAttribute))));
+                        f.SetValue(obj, CopyValue(f.GetValue(obj), map, f.IsPublic || (f.DeclaringType.Namespace ?? "").StartsWith("UnityEngine")));
         }
 
         static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -63,7 +63,6 @@ namespace UnityEngine
 
     public abstract partial class Collider : Behaviour
     {
-        public bool isTrigger { get; set; }
         internal bool Usable => enabled && !destroyed && gameObject.Running;
         internal abstract float? Hit(Ray ray);
         internal abstract Vector3 Closest(Vector3 p);
@@ -101,14 +100,6 @@ namespace UnityEngine
         {
             Vector3 l = transform.InverseTransformPoint(p), h = size / 2;
             return transform.TransformPoint(new Vector3(Mathf.Clamp(l.x, -h.x, h.x), Mathf.Clamp(l.y, -h.y, h.y), Mathf.Clamp(l.z, -h.z, h.z)));
-        }
-
-        // 世界空间中的中心、三个半轴
-        internal Vector3[] Axes()
-        {
-            Vector3 c = transform.position;
-            return new[] { c, transform.TransformPoint(new Vector3(size.x / 2, 0, 0)) - c,
-                transform.TransformPoint(new Vector3(0, size.y / 2, 0)) - c, transform.TransformPoint(new Vector3(0, 0, size.z / 2)) - c };
         }
     }
 
@@ -155,34 +146,14 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
             Colliders(layerMask).Where(c => (c.Closest(position) - position).magnitude <= radius).ToArray();
 
-        static bool Overlap(Collider a, Collider b)
-        {
-            if (a is SphereCollider sa) return (b.Closest(sa.WorldCenter) - sa.WorldCenter).magnitude <= sa.WorldRadius;
-            if (b is SphereCollider) return Overlap(b, a);
-            Vector3[] p = ((BoxCollider)a).Axes(), q = ((BoxCollider)b).Axes();
-            var axes = new List<Vector3>();
-            for (int i = 1; i < 4; i++) { axes.Add(p[i]); axes.Add(q[i]); for (int j = 1; j < 4; j++) axes.Add(Vector3.Cross(p[i], q[j])); }
-            Vector3 d = q[0] - p[0];
-            foreach (var ax in axes)
-            {
-                if (ax.sqrMagnitude < 1e-10f) continue;
-                var n = ax.normalized;
-                float ra = 0, rb = 0;
-                for (int i = 1; i < 4; i++) { ra += Math.Abs(Vector3.Dot(p[i], n)); rb += Math.Abs(Vector3.Dot(q[i], n)); }
-                if (Math.Abs(Vector3.Dot(d, n)) > ra + rb) return false;
-            }
-            return true;
-        }
-
-        // 两个碰撞体开始重叠时，向双方发 OnTriggerEnter
+        // 两个球形碰撞体开始重叠时，向双方发 OnTriggerEnter
         internal static void Step()
         {
-            var list = Colliders(~0).ToList();
-            var bounds = list.Select(Bound).ToList();
+            var list = Colliders(~0).OfType<SphereCollider>().ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < list.Count; i++)
                 for (int j = i + 1; j < list.Count; j++)
-                    if ((bounds[i].c - bounds[j].c).magnitude <= bounds[i].r + bounds[j].r && list[i].gameObject != list[j].gameObject && Overlap(list[i], list[j]))
+                    if ((list[i].WorldCenter - list[j].WorldCenter).magnitude <= list[i].WorldRadius + list[j].WorldRadius && list[i].gameObject != list[j].gameObject)
                         now.Add((list[i], list[j]));
             foreach (var (a, b) in now)
             {
@@ -191,13 +162,6 @@ namespace UnityEngine
                 Tell(b, a);
             }
             touching = now;
-        }
-
-        static (Vector3 c, float r) Bound(Collider c)
-        {
-            if (c is SphereCollider s) return (s.WorldCenter, s.WorldRadius);
-            var a = ((BoxCollider)c).Axes();
-            return (a[0], a[1].magnitude + a[2].magnitude + a[3].magnitude);
         }
 
         static void Tell(Collider self, Collider other)

@@ -50,9 +50,8 @@ namespace UnityEngine
 
     public partial class Animator : Behaviour
     {
-        public string lastState { get; private set; }
         public string lastTrigger { get; private set; }
-        public void Play(string stateName) => lastState = stateName;
+        public void Play(string stateName) { }
         public void SetTrigger(string name) => lastTrigger = name;
     }
 

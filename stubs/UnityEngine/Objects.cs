@@ -122,7 +122,6 @@ namespace UnityEngine
         public bool isActiveAndEnabled => _enabled && _go.activeInHierarchy;
     }
 
-    [AttributeUsage(AttributeTargets.Field)] public partial class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public partial class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
