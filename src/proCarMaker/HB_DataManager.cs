@@ -69,12 +69,13 @@ namespace proCarMaker
 
         public void UpdateWithdrawTaskDate(WithdrawTaskDateType type)
         {
-            __UpdateWithdrawTaskDate(type, DataManager.Instance.data.currentPlayerLV);
+            UpdateWithdrawTaskDate(type, DataManager.Instance.data.currentPlayerLV);
         }
 
         public void UpdateWithdrawTaskDate(WithdrawTaskDateType type, int lv)
         {
             __UpdateWithdrawTaskDate(type, lv);
+            __SaveByJson();
         }
 
         protected override void Init()
@@ -203,7 +204,6 @@ namespace proCarMaker
                             break;
                     }
                 }
-                __SaveByJson();
             }
         }
     }
