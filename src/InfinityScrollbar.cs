@@ -163,14 +163,14 @@ public class InfinityScrollbar : MonoBehaviour
 		// _grid_y of 135 gives -0.5, which puts the handle midway.
 		float ratioX = _grid_y / (grid_maxHight + myHeght);
 		float tempy = -1 * ratioX * (y_min - y_max) + y_max;
-		if (handle_Pos_y > y_max)
+		if (tempy > y_max)
 		{
-			handle_Pos_y = y_max;
+			tempy = y_max;
 		}
 
-		if (handle_Pos_y < y_min)
+		if (tempy < y_min)
 		{
-			handle_Pos_y = y_min;
+			tempy = y_min;
 		}
 		myHandle_rect.anchoredPosition = new Vector2(0, tempy);
 	}

@@ -78,9 +78,11 @@ public class MessageCenter : MessageSingleton<MessageCenter>
             return;
         }
 
-        // The id must already be in the map, or the indexer throws KeyNotFoundException, for
-        // example after Clear. Removing the last handler leaves a null entry, not a removed key.
-        messageMap[messageType] -= handle;
+        // An id not in the map, for example after Clear, has nothing to remove. Removing the last
+        // handler leaves a null entry, not a removed key.
+        messageDelHandle messageDelHandle;
+        if (messageMap.TryGetValue(messageType, out messageDelHandle))
+            messageMap[messageType] = messageDelHandle - handle;
     }
 
     /// <summary>
@@ -104,17 +106,20 @@ public class MessageCenter : MessageSingleton<MessageCenter>
         {
             Message message = new Message(messageType, body);
 
-            // An exception in any handler is swallowed silently, and the handlers after it in the
-            // chain do not run for this send.
-            try
-            {
-                // This check covers entries left null by RemoveListener.
-                if (messageFunc != null)
-                    messageFunc(message);
-            }
-            catch (Exception)
-            {
-            }
+            // Each handler runs in turn, so an exception in one is logged and the handlers after it
+            // still run. The null check covers entries left null by RemoveListener.
+            if (messageFunc != null)
+                foreach (messageDelHandle handle in messageFunc.GetInvocationList())
+                {
+                    try
+                    {
+                        handle(message);
+                    }
+                    catch (Exception e)
+                    {
+                        UnityEngine.Debug.LogException(e);
+                    }
+                }
         }
     }
 

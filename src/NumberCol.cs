@@ -42,25 +42,25 @@ public class NumberCol : Singleton<NumberCol>
         {
             text = (value / 1000000.0).ToString("f2") + "M";
         }
-        else if (value < 100000000000UL)
+        else if (value < 1000000000000UL)
         {
             text = (value / 1000000000.0).ToString("f2") + "B";
         }
-        else if (value < 10000000000000UL)
-        {
-            text = (value / 100000000000.0).ToString("f2") + "T";
-        }
         else if (value < 1000000000000000UL)
         {
-            text = (value / 10000000000000.0).ToString("f2") + "aa";
+            text = (value / 1000000000000.0).ToString("f2") + "T";
         }
-        else if (value < 100000000000000000UL)
+        else if (value < 1000000000000000000UL)
         {
-            text = (value / 1000000000000000.0).ToString("f2") + "bb";
+            text = (value / 1000000000000000.0).ToString("f2") + "aa";
+        }
+        else if (value < 1000000000000000000000.0)
+        {
+            text = (value / 1000000000000000000.0).ToString("f2") + "bb";
         }
         else
         {
-            text = (value / 100000000000000000.0).ToString("f2") + "cc";
+            text = (value / 1000000000000000000000.0).ToString("f2") + "cc";
         }
         return text;
     }

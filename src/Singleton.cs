@@ -19,8 +19,8 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
                     {
                         typeof(T)
                     }).GetComponent<T>();
+                    // 新建物体时 Awake 已设好实例并执行 Init
                     MonoSingleton<T>._instance.name = string.Format("[{0}]", typeof(T));
-                    MonoSingleton<T>._instance.Init();
                 }
             }
             return MonoSingleton<T>._instance;
@@ -28,7 +28,7 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     }
 
     /// <summary>
-    /// A later copy destroys only this component, not its GameObject.
+    /// A later copy destroys only this component, not its GameObject, and leaves the instance set.
     /// </summary>
     private void Awake()
     {
@@ -48,7 +48,7 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 
     private void OnDestroy()
     {
-        if (MonoSingleton<T>._instance != null)
+        if (MonoSingleton<T>._instance == this)
         {
             this.UnInit();
             MonoSingleton<T>._instance = default(T);

@@ -36,6 +36,10 @@ public class GameTests
         Assert.True(Round.isPlaying);
         Assert.Equal(4, Round.AllPlayerList.Count);
         Assert.All(Round.AllPlayerList, p => Assert.Single(p.GetComponent<PlayerBase>().peopleList));
+        UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Window);
+        Assert.Equal(GameState.Stop, MainManager.Instance.State);
+        Fresh.Click("obtainUI/closeBtn");
+        Assert.Equal(GameState.Runtime, MainManager.Instance.State);
     }
 
     [Fact]
@@ -58,6 +62,7 @@ public class GameTests
         Assert.DoesNotContain("PanelTimeOver", Fresh.Screen());
         Fresh.Wait(0.5f);
         Assert.Contains("PanelTimeOver", Fresh.Screen());
+        Assert.Contains("openExpressAd express 833 266 83 555", Fresh.Out.ToString());
         Assert.Equal(0, Time.timeScale);
         Fresh.Click("btnADAddTime");
         Assert.DoesNotContain("PanelTimeOver", Fresh.Screen());

@@ -14,6 +14,7 @@ public class HelperTests
         var n = NumberCol.Instance;
         Assert.Equal("02:05 60:00", n.FenMiao(125) + " " + n.FenMiao(3600));
         Assert.Equal("999 1.50K 2.50M", n.NumberFormat(999) + " " + n.NumberFormat(1500) + " " + n.NumberFormat(2500000));
+        Assert.Equal("500.00B 1.00T", n.NumberFormat(500000000000) + " " + n.NumberFormat(1000000000000));
     }
 
     [Fact]
@@ -23,14 +24,35 @@ public class HelperTests
         var mc = MessageCenter.Instance;
         object got = null;
         MessageCenter.messageDelHandle take = m => got = m.Body, boom = m => throw new Exception("boom");
-        mc.RegisterListener(GameType.RECYCLE, take);
         mc.RegisterListener(GameType.RECYCLE, boom);
+        mc.RegisterListener(GameType.RECYCLE, take);
         mc.SendMessage(GameType.RECYCLE, "body");
         Assert.Equal("body", got);
+        Assert.Contains("Exception: System.Exception: boom", Fresh.Out.ToString());
         mc.RemoveListener(GameType.RECYCLE, take);
         mc.SendMessage(GameType.RECYCLE, "again");
         mc.SendMessage(GameType.UNPACK, "nobody");
         Assert.Equal("body", got);
+        mc.Clear();
+        mc.RemoveListener(GameType.RECYCLE, take);
+    }
+
+    class Counted : MonoSingleton<Counted>
+    {
+        public int inits, unInits;
+        protected override void Init() => inits++;
+        protected override void UnInit() => unInits++;
+    }
+
+    [Fact]
+    public void MonoSingletonInitsOnceAndADuplicateLeavesTheInstance()
+    {
+        Fresh.Start();
+        var one = Counted.Instance;
+        new GameObject("Copy", typeof(Counted));
+        Fresh.Wait(0.1f);
+        Assert.Same(one, Counted.Instance);
+        Assert.Equal((1, 0), (one.inits, one.unInits));
     }
 
     [Fact]
@@ -62,6 +84,11 @@ public class HelperTests
         Fresh.Wait(0.3f);
         Assert.True(done && cam.transform.position == new Vector3(0, 10, 0));
         Assert.Equal(70, cam.transform.eulerAngles.x, 2);
+        ch.AnimSetToPos(new Vector3(0, 12, 0), 0.4f, new Vector3(20, 0, 0));
+        Fresh.Wait(0.2f);
+        ch.SetMandatoryCameraRota(new Vector3(50, 0, 0));
+        Fresh.Wait(0.3f);
+        Assert.Equal(50, cam.transform.eulerAngles.x, 2);
         ch.SetFieldOfView(30, 0.4f);
         Fresh.Wait(0.2f);
         Assert.InRange(cam.fieldOfView, 31f, 59f);
@@ -137,6 +164,16 @@ public class HelperTests
         Fresh.Click("btnClose");
         Fresh.Wait(1f);
         Assert.True(scaled);
+        var dh = new DelayHandle();
+        string log = "";
+        strDelay a = dh.DelayCall(10, () => log += "a");
+        dh.DelayCall(0.05f, () => { log += "b"; dh.RemoveAllDelay(a); });
+        dh.DelayCall(1, () => log += "c");
+        dh.DelayCall(2, () => { log += "d"; dh.RemoveAtAll(); });
+        dh.DelayCall(2, () => log += "e");
+        Fresh.Wait(3);
+        Assert.Equal("bcd", log);
+        Assert.DoesNotContain("Exception", Fresh.Out.ToString());
     }
 
     [Fact]

@@ -22,6 +22,8 @@ public class PanelTests
     public static GameData SavedGame() =>
         LitJson.JsonMapper.ToObject<GameData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "GameData.json")));
 
+    static void Ad(string mode) => System.Environment.SetEnvironmentVariable("LY_AD", mode);
+
     static string[] All(string pattern) =>
         Regex.Matches(Fresh.Screen(), pattern).Select(m => m.Groups[1].Value).ToArray();
 
@@ -146,8 +148,12 @@ public class PanelTests
         Assert.DoesNotContain("openAd welfare", Fresh.Out.ToString());
         Assert.Contains("sld fill=0.30", Fresh.Screen());
         Assert.Contains("video \"看视频\"", Fresh.Screen());
+        Ad("early");
+        Fresh.Click("btnAdd");
+        Assert.True(Fresh.Click("btnAdd"));
+        Ad(null);
         for (int i = 0; i < 10; i++) Fresh.Click("btnAdd");
-        Assert.Equal(10, Regex.Matches(Fresh.Out.ToString(), "openAd welfare").Count);
+        Assert.Equal(12, Regex.Matches(Fresh.Out.ToString(), "openAd welfare").Count);
         Assert.Contains("Text \"¥5.00\"", Fresh.Screen());
         Assert.Contains("sld fill=0.30", Fresh.Screen());
         Assert.Equal(0, Saved().AddGridChance);
@@ -190,7 +196,10 @@ public class PanelTests
     {
         Home();
         Fresh.Click("PanelMain/BtnRedBox");
+        Ad("early");
         Fresh.Click("btnOpen");
+        Ad(null);
+        Assert.True(Fresh.Click("btnOpen"));
         Assert.Equal(0f, Time.timeScale);
         Assert.DoesNotContain("panelPrize", Fresh.Screen());
         Fresh.Wait(3);
@@ -199,10 +208,15 @@ public class PanelTests
         Assert.InRange(cash, 0.1, 0.4);
         Assert.Equal(9, Saved().dayBoxCount);
         Assert.Equal(progress, Saved().TotleRedMoney, 0.01);
+        Ad("early");
         Fresh.Click("btnTriple");
+        Ad(null);
+        Assert.True(Fresh.Click("btnTriple"));
         var tripled = double.Parse(All("img1\n +Text \"(.*)元\"")[0]);
         Assert.Equal(cash * 3, tripled, 0.03);
         Assert.Equal(tripled, Saved().cashCountByBox, 0.01);
+        Assert.Equal(progress * 3, double.Parse(All("img2\n +Text \"\\+(.*)%\"")[0]), 0.03);
+        Assert.Equal(progress * 3, Saved().TotleRedMoney, 0.03);
         Assert.False(Fresh.Click("btnTriple"));
         Fresh.Click("panelPrize/btnGet");
         Assert.DoesNotContain("PanelRedBox", Fresh.Screen());

@@ -67,6 +67,8 @@ public class PopupTests
         Fresh.Wait(15);
         Assert.Contains("txt \"开始游戏吧\"", Fresh.Screen());
         Assert.Equal(0f, Time.timeScale);
+        UIManager.Instance.GetPanel<PanelNoviceGuide>().HideThirdStep();
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]

@@ -83,6 +83,7 @@ namespace proCarMaker
             audioFrLoop = Com.m_auFrontLoop;
             __ResetIndex();
             CurBgIndex = -1;
+            CurIndexLoop = -1;
         }
         void __ResetIndex()
         {

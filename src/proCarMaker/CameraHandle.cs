@@ -13,6 +13,7 @@ namespace proCarMaker
         private bool m_isMoveing;
         private MainMono Com;
         private Tweener tweener;
+        private Tweener rotaTweener;
         private Vector3 m_v3TargetPos;
         public CameraHandle()
         {
@@ -124,6 +125,7 @@ namespace proCarMaker
         {
             tweener.Pause();
             tweener = null;
+            rotaTweener.Pause();
             m_isMoveing = false;
             m_camMain.transform.rotation = Quaternion.Euler(rota);
         }
@@ -151,7 +153,7 @@ namespace proCarMaker
             {
                 m_isMoveing = true;
                 // Only the move tween's completion clears m_isMoveing. The rotation tween runs for
-                // the same time but is not tracked.
+                // the same time; a forced rotation stops it.
                 tweener = m_camMain.transform.DOMove(pos, time).OnComplete(() =>
                 {
                     m_isMoveing = false;
@@ -162,7 +164,7 @@ namespace proCarMaker
                 });
                 // The angles are absolute, so the overload without rota turns the camera back to
                 // (0,0,0).
-                m_camMain.transform.DORotate(rota, time);
+                rotaTweener = m_camMain.transform.DORotate(rota, time);
             }
         }
         void __SetFieldOfView(float view, float time)

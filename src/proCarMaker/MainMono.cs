@@ -195,7 +195,7 @@ namespace proCarMaker
             using (UnityWebRequest www = UnityWebRequest.Get(pathf))
             {
                 yield return www.Send();
-                if (www.isNetworkError)
+                if (www.isNetworkError || www.isHttpError)
                 {
                     Debug.Log(www.error);
                 }
@@ -313,6 +313,15 @@ namespace proCarMaker
                         m_listDelete.Add(i);
                     }
                 }
+                else
+                {
+                    // 被移除的延时只置空，在这里按下标删掉
+                    if (m_listDelete == null)
+                    {
+                        m_listDelete = new List<int>();
+                    }
+                    m_listDelete.Add(i);
+                }
             }
             if (m_listDelete != null)
             {
@@ -330,7 +339,11 @@ namespace proCarMaker
         }
         void __RemoveAtAll()
         {
-            m_list = new List<strDelay>();
+            // 就地置空而不换新表，Update 遍历中调用时下标仍然有效
+            for (int i = 0; i < m_list.Count; i++)
+            {
+                m_list[i] = null;
+            }
             m_listDelete = new List<int>();
         }
         strDelay __DelayCall(float time, System.Action callback)
@@ -347,9 +360,10 @@ namespace proCarMaker
         }
         void __RemoveAllDelay(strDelay data)
         {
-            if (m_list.Contains(data))
+            int index = m_list.IndexOf(data);
+            if (index >= 0)
             {
-                m_list.Remove(data);
+                m_list[index] = null;
             }
         }
     }

@@ -68,7 +68,7 @@ namespace proCarMaker
         {
             if (Input.GetMouseButtonDown(0))
             {
-                // Reads touch 0, so a mouse click with no active touch throws here.
+                // Reads touch 0 when there is one, else the mouse pointer.
                 __EtnerUICheck();
                 if (!m_isEnterUI)
                 {
@@ -118,7 +118,7 @@ namespace proCarMaker
 
         void __EtnerUICheck()
         {
-            var pointerId = Input.GetTouch(0).fingerId;
+            var pointerId = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;
 
             
             m_isEnterUI = EventSystem.current.IsPointerOverGameObject(pointerId);
@@ -163,7 +163,7 @@ namespace proCarMaker
 
         void __RemoveAtAll()
         {
-
+            MainManager.Instance.UnregisterUpdate(__Update);
         }
     }
 }

@@ -47,7 +47,7 @@ namespace proCarMaker
                 m_firstStep.SetActive(false);
                 m_thirdStep.SetActive(true);
             }
-            // The guide opens paused; __BuyCar and HideSecondStep resume time.
+            // The guide opens paused; __BuyCar, HideSecondStep and HideThirdStep resume time.
             if (Time.timeScale != 0)
             {
                 Time.timeScale = 0;
@@ -93,6 +93,7 @@ namespace proCarMaker
             m_thirdStep.transform.GetChild(0).GetChild(2).gameObject.SetActive(false);
             m_thirdStep.transform.GetChild(1).gameObject.SetActive(false);
             m_thirdStep.transform.GetChild(2).gameObject.SetActive(false);
+            Time.timeScale = 1;
         }
         private void __ShowSecondStep()
         {

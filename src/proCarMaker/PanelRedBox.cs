@@ -149,7 +149,8 @@ namespace proCarMaker
         private void __OpenByAd()
         {
             ToolsManager.Instance.PlayAudio((int)AudioIndex.SE_Click);
-            // Disables the ad button once the ad has opened, so it cannot start a second ad.
+            // Disables the ad button once the ad has opened, so it cannot start a second ad; it is
+            // enabled again when the ad closes.
             OpenAdResultCallback openAdResultCallback = (bool isSucces) =>
             {
                 if (!isSucces)
@@ -164,12 +165,12 @@ namespace proCarMaker
             // Runs when the ad closes; a reward is granted only if the ad was watched to the end.
             OnAdClosedCallback onAdClosedCallback = (bool isReward) =>
             {
+                m_btnOpneByAd.interactable = true;
                 if (isReward)
                 {
                     data.dayBoxCount--;
                     m_aniSpecial.enabled = true;
                     m_aniSpecialMove.enabled = true;
-                    m_btnOpneByAd.interactable = true;
                     m_panelBox.SetActive(false);
                     // The sound plays at 1 second and the prize view appears at 3 seconds,
                     // matching the chest animation.
@@ -228,15 +229,12 @@ namespace proCarMaker
             };
             OnAdClosedCallback onAdClosedCallback = (bool isReward) =>
             {
+                m_btnTriple.interactable = true;
                 if (isReward)
                 {
-                    m_btnTriple.interactable = true;
                     data.cashCountByBox += __money * 2;
                     m_txtCashCount.text = (__money * 3).ToString("0.00") + "元";
 
-                    // A new progress value is drawn here rather than reusing the one from the
-                    // chest, so the total can differ from three times the amount first shown.
-                    __schedule = HB_DataManager.Instance.GetTripleAmount();
                     data.TotleRedMoney += __schedule * 2;
                     m_txtRedEnvelopeCount.text = "+" + (__schedule * 3).ToString("0.00") + "%";
                     HB_DataManager.Instance.SaveByJson();

@@ -291,6 +291,7 @@ namespace proCarMaker
             base._OnDestroy();
             //恢复时间流速
             Time.timeScale = 1;
+            MainManager.Instance.State = m_originState;
             LyAds.closeAllBannerAd();
         }
     }

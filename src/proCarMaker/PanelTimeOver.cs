@@ -103,9 +103,9 @@ namespace proCarMaker
             var deviceWidth = Screen.width;
             Vector2 vector = new Vector2(deviceWidth, deviceHeight);
 
-            // Integer division, so e.g. 2248/1080 gives 2 and 1920/1080 gives 1; only ratios below
-            // 2 take this branch.
-            if (Screen.height / Screen.width < 1.77f)
+            // Only screens wider than 16:9, e.g. 1600/1080 = 1.48, take this branch; 1920/1080 and
+            // 2248/1080 take the other.
+            if ((float)Screen.height / Screen.width < 1.77f)
             {
                 // Converts design size (1080x2248 reference) to thousandths; e.g. width 900 gives
                 // 900/1080*1000 = 833, times 0.9 is 750.

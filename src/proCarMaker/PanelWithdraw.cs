@@ -489,11 +489,16 @@ namespace proCarMaker
             Debug.Log("开始提现");
             WeChatNetwork.WeChatSingleton.Instance.WeChatTakeBonus(userId, value_cny, true, (info) =>
             {
+                if (info == null)
+                {
+                    LyGames.showToast("提现失败");
+                    m_btnsWithdraw[_index].interactable = true;
+                    return;
+                }
                 Debug.Log("服务器登录返回：" + info.code + "  Msg:" + info.msg);
                 if (info.code == 0)
                 {
                     LyGames.showToast("提现成功");
-                    data.TotleRedMoney -= money;
                     __UpdateWithdrawInfo();
                     HB_DataManager.Instance.SaveByJson();
                 }
@@ -620,6 +625,7 @@ namespace proCarMaker
                 else
                 {
                     //播放中途关闭
+                    m_btnAddGrid.interactable = true;
                     return;
                 }
             };

@@ -17,6 +17,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetMouseButton(int button) => button == 0 && held;
+        public static int touchCount => down || held || up ? 1 : 0;
         public static Touch GetTouch(int index) => new Touch();
         internal static void Reset() { down = up = held = false; mousePosition = Vector3.zero; }
     }

@@ -51,6 +51,7 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public string error { get; private set; }
         public bool isNetworkError => error != null;
+        public bool isHttpError => false;
         public UnityWebRequestAsyncOperation Send()
         {
             downloadHandler.data = LocalFetch.Get(url, out var e);
