@@ -306,16 +306,11 @@ namespace proCarMaker
                         // valid. Once it has fired this frame, RemoveAllDelay can no longer find
                         // it.
                         m_list[i] = null;
-                        if (m_listDelete == null)
-                        {
-                            m_listDelete = new List<int>();
-                        }
-                        m_listDelete.Add(i);
                     }
                 }
-                else
+                // 已触发的和被移除（置空）的延时，都按下标记下，循环后删掉
+                if (m_list[i] == null)
                 {
-                    // 被移除的延时只置空，在这里按下标删掉
                     if (m_listDelete == null)
                     {
                         m_listDelete = new List<int>();

@@ -489,14 +489,8 @@ namespace proCarMaker
             Debug.Log("开始提现");
             WeChatNetwork.WeChatSingleton.Instance.WeChatTakeBonus(userId, value_cny, true, (info) =>
             {
-                if (info == null)
-                {
-                    LyGames.showToast("提现失败");
-                    m_btnsWithdraw[_index].interactable = true;
-                    return;
-                }
-                Debug.Log("服务器登录返回：" + info.code + "  Msg:" + info.msg);
-                if (info.code == 0)
+                Debug.Log("服务器登录返回：" + info?.code + "  Msg:" + info?.msg);
+                if (info != null && info.code == 0)
                 {
                     LyGames.showToast("提现成功");
                     __UpdateWithdrawInfo();
