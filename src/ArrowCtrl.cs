@@ -7,18 +7,18 @@ using UnityEngine;
 /// </summary>
 public class ArrowCtrl : MonoBehaviour
 {
-    private float dic = 0;
+    private float distance = 0;
 
     private void OnEnable()
     {
-        MessageCenter.Instance.RegisterListener(GameType.RECYCLE, RecycleObjll);
+        MessageCenter.Instance.RegisterListener(GameType.RECYCLE, RecycleObj);
     }
 
     /// <summary>
     /// 收到回收消息时回收箭头
     /// </summary>
     /// <param name="message"></param>
-    private void RecycleObjll(Message message)
+    private void RecycleObj(Message message)
     {
         PoolManager.Pools["ObjPool"].Despawn(transform);
     }
@@ -28,11 +28,11 @@ public class ArrowCtrl : MonoBehaviour
     /// </summary>
     public void ArrowMove(Vector3 pos)
     {
-        dic = Vector3.Distance(this.transform.position, pos);
+        distance = Vector3.Distance(this.transform.position, pos);
 
         // Duration is distance / 50 seconds, a constant 50 units per second, so 100 units takes 2
         // seconds. The arrow returns to ObjPool on arrival.
-        transform.DOMove(pos, dic / 50.0f).OnComplete(() =>
+        transform.DOMove(pos, distance / 50.0f).OnComplete(() =>
         {
             PoolManager.Pools["ObjPool"].Despawn(transform);
         });
@@ -40,6 +40,6 @@ public class ArrowCtrl : MonoBehaviour
 
     private void OnDisable()
     {
-        MessageCenter.Instance.RemoveListener(GameType.RECYCLE, RecycleObjll);
+        MessageCenter.Instance.RemoveListener(GameType.RECYCLE, RecycleObj);
     }
 }

@@ -66,16 +66,16 @@ public class EnemyDirectTipCol : MonoBehaviour
             else
             {
                 this.direction_new = 90f - this.direction;
-                // At 90 degrees the tangent is 0 and b / num would divide by zero, so 1 degree is
+                // At 90 degrees the tangent is 0 and b / tan would divide by zero, so 1 degree is
                 // used instead.
                 if (this.direction_new == 0f)
                 {
                     this.direction_new = 1f;
                 }
-                float num = Mathf.Tan(0.017453292f * this.direction_new);
+                float tan = Mathf.Tan(0.017453292f * this.direction_new);
                 // This is where the ray meets the top edge. At 45 degrees tan is 1, so x = 950,
                 // which is outside ±420 and falls to the side-edge branch.
-                this.result.x = this.b / num;
+                this.result.x = this.b / tan;
                 if (this.result.x > this.a * -1f && this.result.x < this.a)
                 {
                     this.result.y = this.b;
@@ -88,11 +88,11 @@ public class EnemyDirectTipCol : MonoBehaviour
                 else
                 {
                     // This is the side-edge hit. At 80 degrees tan(10°) ≈ 0.176, so y ≈ 74.
-                    this.result.y = this.a * num;
+                    this.result.y = this.a * tan;
                     if (this.result.y > this.b * -1f && this.result.y < this.b)
                     {
-                        this.result.x = this.result.y / num;
-                        this.result.y = this.a * num - 300f;
+                        this.result.x = this.result.y / tan;
+                        this.result.y = this.a * tan - 300f;
                     }
                     // y is held within ±b.
                     if (this.result.y < this.b * -1f)

@@ -161,8 +161,8 @@ public class InfinityScrollbar : MonoBehaviour
 		}
 		// The denominator is minus the scrollable distance. With content 540 and height 270, a
 		// _grid_y of 135 gives -0.5, which puts the handle midway.
-		float ratioX = _grid_y / (grid_maxHight + myHeght);
-		float tempy = -1 * ratioX * (y_min - y_max) + y_max;
+		float ratioY = _grid_y / (grid_maxHight + myHeght);
+		float tempy = -1 * ratioY * (y_min - y_max) + y_max;
 		if (tempy > y_max)
 		{
 			tempy = y_max;

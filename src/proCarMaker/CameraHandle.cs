@@ -169,17 +169,17 @@ namespace proCarMaker
         }
         void __SetFieldOfView(float view, float time)
         {
-            float Start = m_camMain.fieldOfView;
+            float start = m_camMain.fieldOfView;
             // An exact float match skips a tween that would change nothing.
-            if (Start == view)
+            if (start == view)
                 return;
             DOTween.To((() =>
             {
-                return Start;
+                return start;
             }), ((v) =>
             {
-                // Both lambdas capture Start, so the getter always reports the last tweened value.
-                Start = v;
+                // Both lambdas capture start, so the getter always reports the last tweened value.
+                start = v;
                 m_camMain.fieldOfView = v;
             }), view, time)
             .OnComplete(() =>

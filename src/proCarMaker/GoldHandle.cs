@@ -97,9 +97,9 @@ namespace proCarMaker
             return m_myParameter1;
         }
 
-        void __SetKey(int key)
+        void __SetParameter1(int Parameter1)
         {
-            m_myParameter1 = key;
+            m_myParameter1 = Parameter1;
         }
 
         void __SetParameter2(int Parameter2)
@@ -276,18 +276,18 @@ namespace proCarMaker
         /// </summary>
         public string __CountStringGold(int _money)
         {
-            float kk = _money;
-            string tempStr = kk.ToString();
+            float money = _money;
+            string tempStr = money.ToString();
             // Values up to 1000 print as the plain number; 1500 gives "1.5K", 499999 gives
             // "499.9K" because digits are truncated, not rounded; 2500000 gives "2.5M". Negative
             // values print plainly.
-            if (kk > 1000 && kk < 500000)
+            if (money > 1000 && money < 500000)
             {
-                tempStr = ((int)(kk / 100) * 0.1f).ToString("0.0") + "K";
+                tempStr = ((int)(money / 100) * 0.1f).ToString("0.0") + "K";
             }
-            else if (kk >= 500000)
+            else if (money >= 500000)
             {
-                tempStr = ((int)(kk / 100000) * 0.1f).ToString("0.0") + "M";
+                tempStr = ((int)(money / 100000) * 0.1f).ToString("0.0") + "M";
             }
 
             return tempStr;

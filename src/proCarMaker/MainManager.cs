@@ -15,7 +15,7 @@ namespace proCarMaker
         MousePosHandle Mph;
         public CustomsHandle CH;
         public CarHandle CrH;
-        public GameState ss;
+        public GameState m_state;
         public MainMono Com;
 
         /// <summary>
@@ -74,11 +74,11 @@ namespace proCarMaker
         {
             get
             {
-                return ss;
+                return m_state;
             }
             set
             {
-                ss = value;
+                m_state = value;
             }
         }
 

@@ -391,26 +391,26 @@ namespace proCarMaker
             }
             _index = index;
             m_btnsWithdraw[_index].interactable = false;
-            bool isCanWitdraw = true;
+            bool isWithdrawn = true;
             switch (index)
             {
                 case 0:
-                    isCanWitdraw = data.isFirst3Withdraw;
+                    isWithdrawn = data.isFirst3Withdraw;
                     break;
                 case 1:
-                    isCanWitdraw = data.isSecond3Withdraw;
+                    isWithdrawn = data.isSecond3Withdraw;
                     break;
                 case 2:
-                    isCanWitdraw = data.isThird3Withdraw;
+                    isWithdrawn = data.isThird3Withdraw;
                     break;
                 case 3:
-                    isCanWitdraw = data.isFirst5Withdraw;
+                    isWithdrawn = data.isFirst5Withdraw;
                     break;
                 case 4:
-                    isCanWitdraw = data.isSecond5Withdraw;
+                    isWithdrawn = data.isSecond5Withdraw;
                     break;
             }
-            if (isCanWitdraw)
+            if (isWithdrawn)
             {
                 m_btnsWithdraw[_index].interactable = true;
                 LyGames.showToast("不满足条件，要完成条件才能提现");
