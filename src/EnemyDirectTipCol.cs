@@ -28,10 +28,7 @@ public class EnemyDirectTipCol : MonoBehaviour
     {
         if (this.self != null && this.obj != null)
         {
-            this.txtCount.text = string.Concat(new object[]
-            {
-                this.playerBase.peopleList.Count
-            });
+            this.txtCount.text = this.playerBase.peopleList.Count.ToString();
             this.dir = this.obj.transform.position - this.self.transform.position;
             // Flattened to the ground plane, so height differences do not change the angle.
             this.dir.y = 0f;
@@ -51,7 +48,7 @@ public class EnemyDirectTipCol : MonoBehaviour
                 this.direction = -1f;
             }
             this.direction = Mathf.Acos(this.direction) * 57.29578f;
-            this.arrow.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, (float)((this.u.y > 0f) ? 1 : -1) * this.direction + 90f));
+            this.arrow.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, ((this.u.y > 0f) ? 1f : -1f) * this.direction + 90f));
             this.result = Vector3.zero;
             // Straight ahead or straight behind skips the tangent and pins the tip to top or
             // bottom centre.

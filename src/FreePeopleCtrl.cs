@@ -9,7 +9,7 @@ public class FreePeopleCtrl : MonoBehaviour
         Info();
     }
     void Info() {
-        MessageSingleton<MessageCenter>.Instance.RegisterListener(GameType.RECYCLE, new MessageCenter.messageDelHandle(RecycleObj));
+        MessageSingleton<MessageCenter>.Instance.RegisterListener(GameType.RECYCLE, RecycleObj);
         // The repeat interval is picked once per spawn, from 1 to 5 seconds, so wanderers turn out
         // of step with each other.
         InvokeRepeating("ZhuanXiang", 0f, Random.Range(1f, 5f));
@@ -39,7 +39,7 @@ public class FreePeopleCtrl : MonoBehaviour
     void Recycle() {
         // Unregistering before despawn stops a pooled instance from being recycled again by a
         // later broadcast.
-        MessageSingleton<MessageCenter>.Instance.RemoveListener(GameType.RECYCLE, new MessageCenter.messageDelHandle(RecycleObj));
+        MessageSingleton<MessageCenter>.Instance.RemoveListener(GameType.RECYCLE, RecycleObj);
         CancelInvoke();
         PoolManager.Pools["ObjPool"].Despawn(transform);
     }

@@ -52,7 +52,7 @@ public class InfinityScrollbar : MonoBehaviour
 	{
 		//初始化最大滚动距离、把手高度、把手的Y轴坐标、把手可移动最大Y轴坐标、把手可移动最小Y轴坐标
 		grid_maxHight = (curGrid.cellSize.y * Num + curGrid.spacing.y * (Num - 1) + curGrid.padding.top + curGrid.padding.bottom) * -1;
-		float ratio = (float)grid_maxHight * -1 / myHeght;
+		float ratio = grid_maxHight * -1 / myHeght;
 		// The handle keeps the viewport's share of the content. With a height of 270 and content
 		// of 540, the handle is 135.
 		handle_height = myHeght / ratio;

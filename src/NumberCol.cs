@@ -29,10 +29,7 @@ public class NumberCol : Singleton<NumberCol>
         string text = "0";
         if (value < 1000UL)
         {
-            text = string.Concat(new object[]
-            {
-                value
-            });
+            text = value.ToString();
         }
         else if (value < 1000000UL)
         {

@@ -19,7 +19,7 @@ public class PeopleCtrl : MonoBehaviour
     public Collider[] otherPeople;
     Transform people;
     public void Info() {
-        MessageSingleton<MessageCenter>.Instance.RegisterListener(GameType.RECYCLE, new MessageCenter.messageDelHandle(RecycleObj));
+        MessageSingleton<MessageCenter>.Instance.RegisterListener(GameType.RECYCLE, RecycleObj);
         animator = GetComponent<Animator>();
         index = 0;
         // The list lookup uses the id set by the spawner, and only then is id replaced with the
@@ -106,7 +106,7 @@ public class PeopleCtrl : MonoBehaviour
         isDie = true;
         PoolManager.Pools["ObjPool"].Despawn(transform);
         CancelInvoke();
-        MessageSingleton<MessageCenter>.Instance.RemoveListener(GameType.RECYCLE, new MessageCenter.messageDelHandle(RecycleObj));
+        MessageSingleton<MessageCenter>.Instance.RemoveListener(GameType.RECYCLE, RecycleObj);
     }
 
 

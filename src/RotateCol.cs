@@ -13,13 +13,13 @@ public class RotateCol : MonoBehaviour
             case Zhou.x:
                 // Speed is in degrees per frame, so spin rate follows frame rate: 60 at 30 fps is
                 // 1800 degrees per second. Rotation is about the local axis.
-                base.transform.Rotate(Vector3.right, (float)this.rotateSpeed);
+                base.transform.Rotate(Vector3.right, this.rotateSpeed);
                 break;
             case Zhou.y:
-                base.transform.Rotate(Vector3.up, (float)this.rotateSpeed);
+                base.transform.Rotate(Vector3.up, this.rotateSpeed);
                 break;
             case Zhou.z:
-                base.transform.Rotate(Vector3.forward, (float)this.rotateSpeed);
+                base.transform.Rotate(Vector3.forward, this.rotateSpeed);
                 break;
         }
     }

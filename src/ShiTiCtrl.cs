@@ -8,7 +8,7 @@ public class ShiTiCtrl : MonoBehaviour
         colli = GetComponent<Collider>();
     }
     private void OnEnable() {
-        MessageSingleton<MessageCenter>.Instance.RegisterListener(GameType.RECYCLE, new MessageCenter.messageDelHandle(RecycleObj));
+        MessageSingleton<MessageCenter>.Instance.RegisterListener(GameType.RECYCLE, RecycleObj);
         // The collider stays off for 0.2s so the follower that just died can't pick up its own
         // body at once.
         colli.enabled = false;
@@ -19,7 +19,7 @@ public class ShiTiCtrl : MonoBehaviour
     }
     private void OnDisable() {
         // Cleaning up on disable covers every despawn path, not just the recycle message.
-        MessageSingleton<MessageCenter>.Instance.RemoveListener(GameType.RECYCLE, new MessageCenter.messageDelHandle(RecycleObj));
+        MessageSingleton<MessageCenter>.Instance.RemoveListener(GameType.RECYCLE, RecycleObj);
         CancelInvoke();
     }
     void RecycleObj(Message message) {

@@ -281,8 +281,7 @@ namespace proCarMaker
             UIManager.Instance.ShowPanel<PanelRedEnvelope>(panelLevel.Window);
             // The red-envelope panel is opened first, then given the amount, with tripling
             // allowed.
-            float f1 = HB_DataManager.Instance.GetTripleAmount();
-            UIManager.Instance.GetMoney(f1, true);
+            UIManager.Instance.GetMoney(HB_DataManager.Instance.GetTripleAmount(), true);
             HB_DataManager.Instance.SaveByJson();
         }
         /// <summary>

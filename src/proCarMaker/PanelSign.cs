@@ -154,8 +154,6 @@ namespace proCarMaker
         //保存签到时间
         private void __SaveSignTime()
         {
-            DateTime now = System.DateTime.Now;
-            // The sign time is recorded through UpdateTime(2); the local now is not used.
             Singleton<HB_DataManager>.Instance.UpdateTime(2);
             Singleton<HB_DataManager>.Instance.SaveByJson();
         }

@@ -30,20 +30,19 @@ namespace proCarMaker
         /// </summary>
         public PanelTask()
         {
-            List<string> taskInfo = new List<string>();
-            taskInfo.Add("累计在线5分钟");
-            taskInfo.Add("累计开启5个红包");
-            taskInfo.Add("累计合成30次");
-            taskInfo.Add("累计通过30关");
-            taskInfo.Add("提现界面加格子一次");
-            taskInfo.Add("领取5次在线红包");
-            taskInfo.Add("进行一次签到");
-            taskInfo.Add("开启5次普通宝箱");
-            taskInfo.Add("开启1次现金宝箱");
-            taskInfo.Add("宝箱功能提现一次");
-            taskInfo.Add("提现功能中提现一次");
-            taskInfo.Add("三倍领取红包3次");
-            m_taskInfo = taskInfo;
+            m_taskInfo = new List<string>();
+            m_taskInfo.Add("累计在线5分钟");
+            m_taskInfo.Add("累计开启5个红包");
+            m_taskInfo.Add("累计合成30次");
+            m_taskInfo.Add("累计通过30关");
+            m_taskInfo.Add("提现界面加格子一次");
+            m_taskInfo.Add("领取5次在线红包");
+            m_taskInfo.Add("进行一次签到");
+            m_taskInfo.Add("开启5次普通宝箱");
+            m_taskInfo.Add("开启1次现金宝箱");
+            m_taskInfo.Add("宝箱功能提现一次");
+            m_taskInfo.Add("提现功能中提现一次");
+            m_taskInfo.Add("三倍领取红包3次");
             ABpath("Panel/PanelTask");
         }
 
@@ -77,7 +76,7 @@ namespace proCarMaker
                 Image imgSld = content.Find("taskItem" + i + "/sld/fill").GetComponent<Image>();
                 // Progress ratio, e.g. 3 of a target of 5 fills 0.6; a target of 0 gives an
                 // infinite or NaN fill.
-                imgSld.fillAmount = (float)data.taskSld[i] / (float)Singleton<HB_DataManager>.Instance.taskTargets[i];
+                imgSld.fillAmount = (float)data.taskSld[i] / Singleton<HB_DataManager>.Instance.taskTargets[i];
                 m_imgSld.Add(imgSld);
 
                 GameObject btnComplete = content.Find("taskItem" + i + "/btn/alreadyGet").gameObject;
@@ -200,7 +199,7 @@ namespace proCarMaker
                 {
                     m_txtTask[i].text = data.taskSld[i] + "/" + Singleton<HB_DataManager>.Instance.taskTargets[i];
                 }
-                m_imgSld[i].fillAmount = (float)data.taskSld[i] / (float)Singleton<HB_DataManager>.Instance.taskTargets[i];
+                m_imgSld[i].fillAmount = (float)data.taskSld[i] / Singleton<HB_DataManager>.Instance.taskTargets[i];
             }
             UIManager.Instance.CheckTaskSchedule();
 

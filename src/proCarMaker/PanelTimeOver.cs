@@ -99,9 +99,7 @@ namespace proCarMaker
         private void __Calculation()
         {
             RectTransform rectTransform = m_myTran.Find("AdPage").GetComponent<RectTransform>();
-            var deviceHeight = Screen.height;
-            var deviceWidth = Screen.width;
-            Vector2 vector = new Vector2(deviceWidth, deviceHeight);
+            Vector2 vector = new Vector2(Screen.width, Screen.height);
 
             // Only screens wider than 16:9, e.g. 1600/1080 = 1.48, take this branch; 1920/1080 and
             // 2248/1080 take the other.
