@@ -47,7 +47,7 @@ public class EnemyDirectTipCol : MonoBehaviour
             {
                 this.direction = -1f;
             }
-            this.direction = Mathf.Acos(this.direction) * 57.29578f;
+            this.direction = Mathf.Acos(this.direction) * Mathf.Rad2Deg;
             this.arrow.transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, ((this.u.y > 0f) ? 1f : -1f) * this.direction + 90f));
             this.result = Vector3.zero;
             // Straight ahead or straight behind skips the tangent and pins the tip to top or
@@ -69,7 +69,7 @@ public class EnemyDirectTipCol : MonoBehaviour
                 {
                     this.direction_new = 1f;
                 }
-                float tan = Mathf.Tan(0.017453292f * this.direction_new);
+                float tan = Mathf.Tan(Mathf.Deg2Rad * this.direction_new);
                 // This is where the ray meets the top edge. At 45 degrees tan is 1, so x = 950,
                 // which is outside ±420 and falls to the side-edge branch.
                 this.result.x = this.b / tan;

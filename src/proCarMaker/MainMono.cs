@@ -81,7 +81,7 @@ namespace proCarMaker
             UIManager.Instance.SetComponent(this);
             UIManager.Instance.Init();
             UIManager.Instance.ShowPanel<PanelMain>(panelLevel.Normal);
-            ToolsManager.Instance.PlayBgAudio(0, false);
+            ToolsManager.Instance.PlayBgAudio((int)BgMusicIndex.MainBg, false);
             StartCoroutine(OnOneSecond());
         }
 

@@ -55,7 +55,7 @@ namespace proCarMaker
 
         void __BackHome()
         {
-            ToolsManager.Instance.PlayAudio(3, false);
+            ToolsManager.Instance.PlayAudio(Const.LvUpSFX, false);
             // coinsCount is kept as a decimal string; it is parsed to ulong, the reward added, and
             // written back, so a non-numeric or out-of-range string throws here before anything is
             // saved.

@@ -49,7 +49,7 @@ namespace proCarMaker
 
         void __CloseBefore()
         {
-            ToolsManager.Instance.PlayAudio(0, false);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX, false);
             // Counts dismissals of the offer and saves at once so the count survives a restart.
             data.closePageCount++;
             Singleton<HB_DataManager>.Instance.SaveByJson();
@@ -57,7 +57,7 @@ namespace proCarMaker
         }
         void __Open()
         {
-            ToolsManager.Instance.PlayAudio(0, false);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX, false);
             // Runs when the ad load result is known; only a failed load gets a toast and the panel
             // stays on the offer view.
             welvabex.OpenAdResultCallback isLoadSuccessCallBack = (bool isSucces) =>
@@ -83,11 +83,11 @@ namespace proCarMaker
                     Singleton<HB_DataManager>.Instance.UpdateVedioData();
                 }
             };
-            welvabex.LyAds.openAd(Singleton<Const>.Instance.AdList[3], isLoadSuccessCallBack, onAdClosedCallback);
+            welvabex.LyAds.openAd(Singleton<Const>.Instance.AdList[(int)OpenType.welfare], isLoadSuccessCallBack, onAdClosedCallback);
         }
         void __Close()
         {
-            ToolsManager.Instance.PlayAudio(0, false);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX, false);
             UIManager.Instance.HidePanel<PanelNewUser>();
             // Called after HidePanel, so the progress roll-over below is not saved here and
             // depends on a later save.

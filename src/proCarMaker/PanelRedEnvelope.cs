@@ -174,7 +174,7 @@ namespace proCarMaker
                     UpdataPack();
                 }
             };
-            LyAds.openAd(Const.Instance.AdList[3], openAdResultCallback, onAdClosedCallback);
+            LyAds.openAd(Const.Instance.AdList[(int)OpenType.welfare], openAdResultCallback, onAdClosedCallback);
         }
 
         private void __Triple()
@@ -209,7 +209,7 @@ namespace proCarMaker
                     HB_DataManager.Instance.UpdateDailyTaskData((int)TaskDailyDataType.redEnvelopeTriple);
                 }
             };
-            LyAds.openAd(Const.Instance.AdList[3], openAdResultCallback, onAdClosedCallback);
+            LyAds.openAd(Const.Instance.AdList[(int)OpenType.welfare], openAdResultCallback, onAdClosedCallback);
         }
 
         private void __GetMoney(float num, bool isTriple)

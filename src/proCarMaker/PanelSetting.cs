@@ -64,7 +64,7 @@ namespace proCarMaker
 
         private void BtnYinYueClick()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio((int)AudioIndex.SE_Click);
             // Turning music on starts track 0 before turning background audio on, so music plays
             // again at once.
             if (PlayerPrefs.GetString("BGSoundSwitch") == "true")
@@ -76,7 +76,7 @@ namespace proCarMaker
                 return;
             }
             PlayerPrefs.SetString("BGSoundSwitch", "true");
-            ToolsManager.Instance.PlayBgAudio(0);
+            ToolsManager.Instance.PlayBgAudio((int)BgMusicIndex.MainBg);
             ToolsManager.Instance.SwitchBgAudio(true);
             btnYinYueBg.GetChild(0).gameObject.SetActive(true);
             btnYinYueBg.GetChild(1).gameObject.SetActive(false);
@@ -85,7 +85,7 @@ namespace proCarMaker
 
         private void BtnYinXiaoClick()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio((int)AudioIndex.SE_Click);
             // Sound effects use the same on/off look and the same "true" rule as music.
             if (PlayerPrefs.GetString("FMouseSwitch") == "true")
             {

@@ -78,7 +78,7 @@ namespace proCarMaker
 
         void __CloseSelf()
         {
-            ToolsManager.Instance.PlayAudio(0, false);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX, false);
             UIManager.Instance.HidePanel<PanelShop>();
         }
 

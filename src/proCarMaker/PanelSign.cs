@@ -87,7 +87,7 @@ namespace proCarMaker
         //签到
         private void __Sign()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             if (__CanSign())
             {
                 // Guards against a second claim for a day already marked as claimed.
@@ -126,7 +126,7 @@ namespace proCarMaker
                         Singleton<HB_DataManager>.Instance.UpdateDailyTaskData(6);
                     }
                 };
-                LyAds.openAd(Singleton<Const>.Instance.AdList[3], openAdCallback, adClosedCallback);
+                LyAds.openAd(Singleton<Const>.Instance.AdList[(int)OpenType.welfare], openAdCallback, adClosedCallback);
 
 
             }
@@ -134,7 +134,7 @@ namespace proCarMaker
 
         private void __OnClose()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             UIManager.Instance.HidePanel<PanelSign>();
         }
 

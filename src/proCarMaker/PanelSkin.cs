@@ -56,13 +56,13 @@ namespace proCarMaker
 
         private void __BtnBack()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             __CloseSelf();
         }
 
         private void __ADAddGold()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
 
             OpenAdResultCallback openAdCallback = delegate (bool isSucces)
             {

@@ -143,14 +143,14 @@ namespace proCarMaker
 
         private void __BackHome()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             UIManager.Instance.CheckTaskSchedule();
             UIManager.Instance.HidePanel<PanelTask>();
         }
         //领取红包
         private void __BtnLingQu(int index)
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             // Only tasks in state 1 can be claimed; others ignore the click.
             if (data.tasks[index] == 1)
             {

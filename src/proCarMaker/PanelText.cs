@@ -28,7 +28,7 @@ namespace proCarMaker
 
         private void __CloseSelf()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             UIManager.Instance.HidePanel<PanelShop>();
         }
 

@@ -49,14 +49,14 @@ namespace proCarMaker
 
         private void __BtnBack()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             UIManager.Instance.HidePanel<PanelTimeOver>();
             UIManager.Instance.ShowPanel<PanelJieSuan>(panelLevel.Normal);
         }
 
         private void __BtnAddTime()
         {
-            ToolsManager.Instance.PlayAudio(0);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX);
             OpenAdResultCallback openAdCallback = delegate (bool isSucces)
             {
                 if (!isSucces)

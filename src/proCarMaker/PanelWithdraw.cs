@@ -104,7 +104,7 @@ namespace proCarMaker
 
         private void __BtnClose()
         { 
-            ToolsManager.Instance.PlayAudio(0, false);
+            ToolsManager.Instance.PlayAudio(Const.BtnSFX, false);
             UIManager.Instance.HidePanel<PanelWithdraw>();
             Time.timeScale = 1;
         }
