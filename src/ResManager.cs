@@ -103,20 +103,20 @@ public class ResManager : Singleton<ResManager>
 
     public byte[] LoadDataConfig(string path)
     {
-        byte[] array = null;
+        byte[] bytes = null;
         TextAsset textAsset = Resources.Load<TextAsset>(path);
         if (textAsset != null)
         {
-            array = textAsset.bytes;
+            bytes = textAsset.bytes;
         }
         else
         {
             // A missing asset logs both errors and returns null.
             Debug.LogError("Cannot find data config, path: " + path);
         }
-        if (array != null)
+        if (bytes != null)
         {
-            return array;
+            return bytes;
         }
         Debug.LogError("Cannot find data in path: " + path);
         return null;

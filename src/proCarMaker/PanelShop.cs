@@ -36,7 +36,7 @@ namespace proCarMaker
             m_btnClose = m_myTran.Find("window/btnClose").GetComponent<Button>();
 
             carGroup = m_myTran.Find("window/CarList/Viewport/Content").GetComponent<InfinityGridLayoutGroupRank>();
-            InitBallList();
+            InitCarList();
 
             MainManager.Instance.RegisterUpdate(__Update);
             // Also reset every update, so nothing else can resume time while the shop is open.
@@ -55,18 +55,18 @@ namespace proCarMaker
             Time.timeScale = 0;
         }
 
-        public void InitBallList()
+        public void InitCarList()
         {
             // The last two config entries are left out of the list.
             carGroup.SetAmount(m_plantInfo.Count - 2);
-            carGroup.updateChildrenCallback = UpdateBallChildrenCallback;
+            carGroup.updateChildrenCallback = UpdateCarChildrenCallback;
         }
 
         /// <summary>
         /// 滚动容器调用方法
         /// </summary>
         /// <param name="index">遍历编号</param>
-        private void UpdateBallChildrenCallback(int index, Transform item)
+        private void UpdateCarChildrenCallback(int index, Transform item)
         {
             if (m_plantInfo != null)
             {
